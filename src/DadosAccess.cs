@@ -21,6 +21,8 @@ namespace Nota_Fiscal_Eletronica
 
         public String strConexao = "";
         public String strSelecao = "";
+        // Valores dos parâmetros (?) do comando, na ordem em que aparecem em strSelecao.
+        public object[] Parametros = new object[0];
 
         public DadosAccess()
         {
@@ -33,6 +35,7 @@ namespace Nota_Fiscal_Eletronica
                 Conexao = new OleDbConnection(strConexao);
                 Comando = Conexao.CreateCommand();
                 Comando.CommandText = strSelecao;
+                foreach (object valor in Parametros) Comando.Parameters.AddWithValue("?", valor);
                 Adaptador = new OleDbDataAdapter(Comando);
                 DataSet MeuDS = new DataSet();
                 // Fill opens and closes the connection itself, so no explicit Open is needed here.
@@ -93,6 +96,7 @@ namespace Nota_Fiscal_Eletronica
                 Conexao = new OleDbConnection(strConexao);
                 Comando = Conexao.CreateCommand();
                 Comando.CommandText = strSelecao;
+                foreach (object valor in Parametros) Comando.Parameters.AddWithValue("?", valor);
                 if (Conexao.State != ConnectionState.Open)
                 {
                     Conexao.Open();
@@ -120,6 +124,7 @@ namespace Nota_Fiscal_Eletronica
                 Conexao = new OleDbConnection(strConexao);
                 Comando = Conexao.CreateCommand();
                 Comando.CommandText = strSelecao;
+                foreach (object valor in Parametros) Comando.Parameters.AddWithValue("?", valor);
                 if (Conexao.State != ConnectionState.Open)
                 {
                     Conexao.Open();
@@ -152,6 +157,7 @@ namespace Nota_Fiscal_Eletronica
                 Conexao = new OleDbConnection(strConexao);
                 Comando = Conexao.CreateCommand();
                 Comando.CommandText = strSelecao;
+                foreach (object valor in Parametros) Comando.Parameters.AddWithValue("?", valor);
                 if (Conexao.State != ConnectionState.Open)
                 {
                     Conexao.Open();

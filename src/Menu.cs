@@ -635,8 +635,8 @@ namespace Nota_Fiscal_Eletronica
 
                 // Carrega lista de notas..
                 listNota.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-                Data1.Text = DateTime.Today.ToString();
-                Data2.Text = DateTime.Today.ToString();
+                Data1.Value = DateTime.Today;
+                Data2.Value = DateTime.Today;
                 Lista(false); // FALSE o comando indica que deve listar todas as notas do periodo selecionado sem fazer nenhum filtro por nota ja enviada
             }
             catch (Exception ex)

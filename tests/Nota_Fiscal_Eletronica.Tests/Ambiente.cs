@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Nota_Fiscal_Eletronica.Tests
+{
+    /// <summary>
+    /// Banco, pastas e janelas dos testes: o programa roda como o usuário o roda, com o banco
+    /// feito do esquema e as janelas modais respondidas por um timer.
+    /// </summary>
+    static class Ambiente
+    {
+        public static string Pasta { get { return Application.StartupPath; } }
+        public static string Banco { get { return Path.Combine(Pasta, "siem.mdb"); } }
+        public static string Hoje { get { return DateTime.Today.ToString("yyyy-MM-dd"); } }
+
+        public static List<string> Mensagens = new List<string>();
+        public static DialogResult RespostaMensagem = DialogResult.OK;
+
+        /// <summary>
+        /// Banco novo do esquema: empresa em SP, homologação, certificado A1 de teste; pasta NFe vazia.
+        /// </summary>
+        public static void NovoBanco(params string[] comandos)
+        {
+            if (File.Exists(Banco)) File.Delete(Banco);
+            if (Directory.Exists(Path.Combine(Pasta, "NFe"))) Directory.Delete(Path.Combine(Pasta, "NFe"), true);
+            Directory.CreateDirectory(Path.Combine(Pasta, "NFe"));
+            Sql(File.ReadAllText(Path.Combine(Pasta, "siem.sql")));
+            Sql("INSERT INTO Cad_Cidade VALUES (1, 'São Paulo', '3550308'); INSERT INTO Cd_Empresa VALUES (1, 'EMPRESA TESTE LTDA', 1);"
+                + "INSERT INTO CD_Configura VALUES ('2'); INSERT INTO CD_CONFIG_DEFINE VALUES (164, '2'), (165, '" + Path.Combine(Pasta, "Dados", "teste.pfx") + "'), (166, '1234');");
+            foreach (string comando in comandos) Sql(comando);
+            Mensagens.Clear();
+            RespostaMensagem = DialogResult.OK;
+        }
+
+        public static object Sql(string sql)
+        {
+            using (SqliteConnection conexao = new SqliteConnection("Data Source=" + Banco))
+            {
+                conexao.Open();
+                SqliteCommand comando = conexao.CreateCommand();
+                comando.CommandText = sql;
+                return comando.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Roda o corpo numa thread STA, como o programa, e repassa a falha ao teste.
+        /// </summary>
+        public static void Tela(Action corpo)
+        {
+            Exception erro = null;
+            Thread tela = new Thread(() => { try { corpo(); } catch (Exception e) { erro = e; } finally { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); } });
+            tela.SetApartmentState(ApartmentState.STA);
+            tela.Start();
+            tela.Join();
+            if (erro != null) ExceptionDispatchInfo.Capture(erro).Throw();
+        }
+
+        /// <summary>
+        /// Responde cada janela modal que se abrir: as caixas de mensagem guardam o texto em
+        /// Mensagens e fecham com RespostaMensagem; as outras vão para o tratador.
+        /// </summary>
+        public static void Responde(Action<Form> tratador)
+        {
+            HashSet<Form> vistas = new HashSet<Form>();
+            System.Windows.Forms.Timer vigia = new System.Windows.Forms.Timer();
+            vigia.Interval = 50;
+            vigia.Tick += delegate
+            {
+                foreach (Form janela in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!janela.Modal || !janela.Visible || !vistas.Add(janela)) continue;
+                    FieldInfo texto = janela.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (texto != null)
+                    {
+                        Mensagens.Add((string)texto.GetValue(janela));
+                        janela.DialogResult = RespostaMensagem;
+                    }
+                    else
+                        tratador(janela);
+                }
+            };
+            vigia.Start();
+        }
+
+        /// <summary>
+        /// Abre o Menu como o programa: Load com a escolha do servidor (o da configuração).
+        /// </summary>
+        public static Menu AbreMenu(Action<Form> tratador = null)
+        {
+            Responde(janela =>
+            {
+                if (janela is Escolhe_Certificado) janela.AcceptButton.PerformClick();
+                else if (tratador != null) tratador(janela);
+            });
+            Menu menu = new Menu(false);
+            menu.Show();
+            return menu;
+        }
+
+        public static T Campo<T>(object objeto, string nome)
+        {
+            return (T)objeto.GetType().GetField(nome, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(objeto);
+        }
+
+        public static void Clica(object objeto, string botao)
+        {
+            Campo<Button>(objeto, botao).PerformClick();
+        }
+
+        /// <summary>
+        /// Seleciona na lista do Menu as linhas das notas dadas.
+        /// </summary>
+        public static void Seleciona(Menu menu, params long[] notas)
+        {
+            DataGridView lista = Campo<DataGridView>(menu, "listNota");
+            foreach (DataGridViewRow linha in lista.Rows)
+                linha.Selected = notas.Contains(Convert.ToInt64(linha.Cells[0].Value));
+        }
+    }
+}

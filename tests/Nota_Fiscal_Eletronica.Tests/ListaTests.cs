@@ -1,0 +1,70 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static Nota_Fiscal_Eletronica.Tests.Ambiente;
+
+namespace Nota_Fiscal_Eletronica.Tests
+{
+    public class ListaTests
+    {
+        const string Nota = "INSERT INTO Faturamento_NotaFiscal (Código, Cliente, Nome, NaturezaUF, NaturezaOp, DataEmissao, NFe_Chave, NFe_ArquivoXML, NFe_AssinadoXML, NFe_stEnviado, NFe_Protocolo, NFe_stAutorizado, Cancelado) VALUES ";
+
+        static long[] Codigos(Menu menu)
+        {
+            return Campo<DataGridView>(menu, "listNota").Rows.Cast<DataGridViewRow>().Select(l => Convert.ToInt64(l.Cells[0].Value)).ToArray();
+        }
+
+        [Fact]
+        public void Inicio_lista_as_notas_de_hoje_com_cor_e_contadores()
+        {
+            NovoBanco(Nota + "(551000001, 1, 'ANA', '5', '102', '" + Hoje + "', 'k1', 'a.xml', NULL, 0, NULL, 0, 0),"
+                + "(551000002, 1, 'ANA', '5', '102', '" + Hoje + "', 'k2', 'a.xml', '351000000000002', 1, NULL, 0, 0),"
+                + "(551000003, 1, 'ANA', '5', '102', '" + Hoje + "', 'k3', 'a.xml', '351000000000003', 1, '135000000000003', 1, 0),"
+                + "(651000004, 1, 'ANA', '5', '102', '" + Hoje + "', 'k4', 'a.xml', '351000000000004', 1, '135000000000004', 1, 1),"
+                + "(551000005, 1, 'ANA', '5', '102', '" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "', 'k5', 'a.xml', NULL, 0, NULL, 0, 0)");
+            Tela(() =>
+            {
+                Menu menu = AbreMenu();
+                DataGridView lista = Campo<DataGridView>(menu, "listNota");
+                Assert.Equal(new long[] { 651000004, 551000003, 551000002, 551000001 }, Codigos(menu));
+                Assert.Equal(new[] { Color.FromArgb(255, 255, 128), Color.FromArgb(128, 255, 128), Color.FromArgb(255, 192, 128), Color.FromArgb(255, 192, 192) },
+                    lista.Rows.Cast<DataGridViewRow>().Select(l => l.Cells[15].Style.BackColor).ToArray());
+                Assert.Equal("5.102", lista.Rows[0].Cells[2].Value);
+                Assert.Equal(new[] { "Não enviadas: 1", "Falta autorizar: 1", "Notas prontas: 1", "Canceladas: 1" },
+                    new[] { "L1", "L2", "L3", "L4" }.Select(l => Campo<Label>(menu, l).Text).ToArray());
+                Assert.Empty(Mensagens);
+            });
+        }
+
+        [Fact]
+        public void Cliente_e_periodo_filtram_a_lista()
+        {
+            string ontem = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            NovoBanco(Nota + "(551000001, 1, 'ANA COMPRADORA', '5', '102', '" + Hoje + "', 'k1', 'a.xml', NULL, 0, NULL, 0, 0),"
+                + "(551000002, 2, 'BRUNO CLIENTE', '5', '102', '" + Hoje + "', 'k2', 'a.xml', NULL, 0, NULL, 0, 0),"
+                + "(551000003, 2, 'BRUNO CLIENTE', '5', '102', '" + ontem + "', 'k3', 'a.xml', NULL, 0, NULL, 0, 0)");
+            Tela(() =>
+            {
+                Menu menu = AbreMenu();
+                Assert.Equal(new long[] { 551000002, 551000001 }, Codigos(menu));
+
+                Campo<TextBox>(menu, "txtCliente").Text = "2";
+                Clica(menu, "btLocalizar");
+                Assert.Equal(new long[] { 551000002 }, Codigos(menu));
+
+                Campo<TextBox>(menu, "txtCliente").Text = "an*ra";
+                Clica(menu, "btLocalizar");
+                Assert.Equal(new long[] { 551000001 }, Codigos(menu));
+
+                Campo<TextBox>(menu, "txtCliente").Text = "";
+                Campo<DateTimePicker>(menu, "Data1").Value = DateTime.Today.AddDays(-1);
+                Assert.Equal(new long[] { 551000003, 551000002, 551000001 }, Codigos(menu));
+                Campo<DateTimePicker>(menu, "Data2").Value = DateTime.Today.AddDays(-1);
+                Assert.Equal(new long[] { 551000003 }, Codigos(menu));
+                Assert.Empty(Mensagens);
+            });
+        }
+    }
+}
