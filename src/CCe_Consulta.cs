@@ -253,9 +253,12 @@ namespace Nota_Fiscal_Eletronica
             pRef.Uri = "#" + Id;
             pRef.AddTransform(new XmlDsigEnvelopedSignatureTransform());
             pRef.AddTransform(new XmlDsigC14NTransform());
+            // Assinatura da NF-e: RSA-SHA1 com resumo SHA1 (o padrão do framework atual é SHA256)
+            pRef.DigestMethod = SignedXml.XmlDsigSHA1Url;
 
             SignedXml pXml = new SignedXml(pDoc);
             pXml.SigningKey = oCertificado.PrivateKey;
+            pXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
             pXml.AddReference(pRef);
             pXml.ComputeSignature();
 

@@ -24,6 +24,12 @@ namespace Nota_Fiscal_Eletronica.Tests
         public static string Hoje { get { return DateTime.Today.ToString("yyyy-MM-dd"); } }
 
         public static List<string> Mensagens = new List<string>();
+
+        static Ambiente()
+        {
+            // O substituto da SEFAZ no endereço da configuração dos testes
+            new Sefaz.ServidorSefaz().Inicia(18085);
+        }
         public static DialogResult RespostaMensagem = DialogResult.OK;
 
         /// <summary>
@@ -40,6 +46,39 @@ namespace Nota_Fiscal_Eletronica.Tests
             foreach (string comando in comandos) Sql(comando);
             Mensagens.Clear();
             RespostaMensagem = DialogResult.OK;
+        }
+
+        /// <summary>
+        /// Chave de acesso da nota de teste: SP, CNPJ 12345678000195, série 1, número do código.
+        /// </summary>
+        public static string Chave(long codigo)
+        {
+            return "352612" + "12345678000195" + codigo.ToString().Substring(0, 2) + "001" + (codigo % 1000000).ToString("D9") + "1" + "00000001" + "0";
+        }
+
+        /// <summary>
+        /// Nota ainda não enviada: o XML gerado pelo faturamento na pasta da nota e a linha no banco.
+        /// </summary>
+        public static void NovaNota(long codigo, string xProd = "PRODUTO TESTE")
+        {
+            string pasta = Path.Combine(Pasta, "NFe", codigo.ToString());
+            Directory.CreateDirectory(pasta);
+            string arquivo = Path.Combine(pasta, "nota.xml");
+            File.WriteAllText(arquivo, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<NFe xmlns=\"http://www.portalfiscal.inf.br/nfe\">\n  <infNFe Id=\"NFe" + Chave(codigo) + "\" versao=\"3.10\">"
+                + "<ide><cUF>35</cUF><mod>" + codigo.ToString().Substring(0, 2) + "</mod><serie>1</serie><nNF>" + codigo % 1000000 + "</nNF><dhEmi>2026-12-13T10:00:00-03:00</dhEmi><tpAmb>2</tpAmb></ide>"
+                + "<emit><CNPJ>12345678000195</CNPJ><xNome>EMPRESA TESTE LTDA</xNome></emit><dest><CNPJ>98765432000110</CNPJ><xNome>CLIENTE EXEMPLO</xNome></dest>"
+                + "<det nItem=\"1\"><prod><cProd>001</cProd><xProd>" + xProd + "</xProd><qCom>2.0000</qCom><vUnCom>5.00</vUnCom><vProd>10.00</vProd></prod></det>"
+                + "<total><ICMSTot><vICMS>0.00</vICMS><vNF>10.00</vNF></ICMSTot></total></infNFe>\n</NFe>\n");
+            Sql("INSERT INTO Faturamento_NotaFiscal (Código, Cliente, Nome, NaturezaUF, NaturezaOp, DataEmissao, NFe_Chave, NFe_ArquivoXML) VALUES ("
+                + codigo + ", 1, 'CLIENTE EXEMPLO', '5', '102', '" + Hoje + "', '" + Chave(codigo) + "', '" + arquivo + "')");
+        }
+
+        /// <summary>
+        /// O texto publicado na janela de mensagens do Menu.
+        /// </summary>
+        public static string Publicado(Menu menu)
+        {
+            return Campo<TextBox>(menu.Mensagem, "txtMensagem").Text;
         }
 
         public static object Sql(string sql)
@@ -119,13 +158,16 @@ namespace Nota_Fiscal_Eletronica.Tests
         }
 
         /// <summary>
-        /// Seleciona na lista do Menu as linhas das notas dadas.
+        /// Seleciona na lista do Menu as linhas das notas dadas; a primeira fica como linha atual.
         /// </summary>
         public static void Seleciona(Menu menu, params long[] notas)
         {
             DataGridView lista = Campo<DataGridView>(menu, "listNota");
+            DataGridViewRow[] linhas = lista.Rows.Cast<DataGridViewRow>().Where(l => notas.Contains(Convert.ToInt64(l.Cells[0].Value))).ToArray();
+            // Como o clique do usuário: a linha atual habilita os botões de acordo com a nota
+            lista.CurrentCell = linhas[0].Cells[0];
             foreach (DataGridViewRow linha in lista.Rows)
-                linha.Selected = notas.Contains(Convert.ToInt64(linha.Cells[0].Value));
+                linha.Selected = linhas.Contains(linha);
         }
     }
 }
