@@ -41,6 +41,7 @@ namespace Nota_Fiscal_Eletronica.Tests
             Assert.Equal(true, Sql("SELECT Cancelado FROM Faturamento_NotaFiscal WHERE Código = 651000007"));
             Assert.Equal("0|0|0 1|2|2", Sql("SELECT group_concat(Quantidade || '|' || Valor_Unitario || '|' || Valor_Total, ' ') FROM (SELECT * FROM Estoque_Movimento ORDER BY Movimento)").ToString().Replace(".0", ""));
 
+            Mensagens.Clear();
             Tela(() =>
             {
                 Menu menu = AbreMenu(Preenche("12345678000195", "35", "55", "1", "20", "20", ""));
