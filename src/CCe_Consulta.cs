@@ -306,8 +306,10 @@ namespace Nota_Fiscal_Eletronica
             string cStat = Texto(pResposta, "cStat");
             bool bAutorizado = (cStat == "135" || cStat == "136");
 
-            Dados("INSERT INTO FATURAMENTO_EVENTO (CHAVE_NFE, TIPO_EVENTO, SEQUENCIA, arqCC, arqPermissao, AUTORIZADO) VALUES (?, ?, ?, ?, ?, ?)",
+            string sGravado = Dados("INSERT INTO FATURAMENTO_EVENTO (CHAVE_NFE, TIPO_EVENTO, SEQUENCIA, arqCC, arqPermissao, AUTORIZADO) VALUES (?, ?, ?, ?, ?, ?)",
                 pChave, tpEvento, nSeqEvento, arqEvento, arqRetorno, bAutorizado).Exec_SQL();
+            if (sGravado != "OK")
+                MessageBox.Show("Não foi possivel gravar o evento no banco de dados! " + sGravado);
             if (bAutorizado && tpEvento == "110111")
             {
                 Dados("UPDATE Faturamento_NotaFiscal SET Cancelado = true WHERE Código = ?", pNota).Exec_SQL();

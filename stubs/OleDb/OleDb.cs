@@ -42,22 +42,35 @@ namespace System.Data.OleDb
         internal SqliteCommand Sqlite;
         public string CommandText { get; set; }
 
-        internal OleDbCommand(OleDbConnection conexao) { Sqlite = conexao.Sqlite.CreateCommand(); }
+        public OleDbParameterCollection Parameters;
 
-        /// <summary>Parâmetros posicionais (?), na ordem em que aparecem no SQL.</summary>
-        public SqliteParameterCollection Parameters { get { return Sqlite.Parameters; } }
+        internal OleDbCommand(OleDbConnection conexao)
+        {
+            Sqlite = conexao.Sqlite.CreateCommand();
+            Parameters = new OleDbParameterCollection(Sqlite.Parameters);
+        }
 
         internal SqliteCommand Prepara()
         {
             Sqlite.CommandText = Jet.Traduz(CommandText);
-            // Como no OLE DB, os parâmetros valem pela posição (?) e não pelo nome.
-            foreach (SqliteParameter parametro in Sqlite.Parameters) parametro.ParameterName = null;
             return Sqlite;
         }
 
         public int ExecuteNonQuery() { return (int)Jet.Executa(() => Prepara().ExecuteNonQuery()); }
         public object ExecuteScalar() { return Jet.Executa(() => Prepara().ExecuteScalar()); }
         public void Dispose() { Sqlite.Dispose(); }
+    }
+
+    /// <summary>
+    /// Como no OLE DB, cada parâmetro vale pela sua posição (?) no SQL e o nome não conta.
+    /// </summary>
+    public class OleDbParameterCollection
+    {
+        private SqliteParameterCollection Sqlite;
+
+        internal OleDbParameterCollection(SqliteParameterCollection parametros) { Sqlite = parametros; }
+
+        public void AddWithValue(string nome, object valor) { Sqlite.AddWithValue("@p" + Sqlite.Count, valor); }
     }
 
     public class OleDbDataAdapter : IDisposable
@@ -83,7 +96,7 @@ namespace System.Data.OleDb
 
     /// <summary>
     /// Tradução do dialeto do Jet para o SQLite, fora dos textos entre aspas: datas #m/d/aaaa#,
-    /// "&amp;" que junta textos, UPDATE com INNER JOIN e colunas qualificadas no SET.
+    /// "&amp;" que junta textos, parâmetros "?", UPDATE com INNER JOIN e colunas qualificadas no SET.
     /// </summary>
     static class Jet
     {
@@ -101,6 +114,8 @@ namespace System.Data.OleDb
             s = Regex.Replace(s, @"#(\d{1,2})/(\d{1,2})/(\d{4})#", m =>
                 "'" + m.Groups[3].Value + "-" + m.Groups[1].Value.PadLeft(2, '0') + "-" + m.Groups[2].Value.PadLeft(2, '0') + "'");
             s = s.Replace("&", "||");
+            int posicao = 0;
+            s = Regex.Replace(s, @"\?", m => "@p" + posicao++);
 
             Match j = Regex.Match(s, @"^\s*UPDATE\s+(\w+)\s+INNER\s+JOIN\s+(\w+)\s+ON\s+(.+?)\s+SET\s+(.+?)(?:\s+WHERE\s+(.+?))?;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (j.Success)

@@ -74,6 +74,17 @@ namespace Nota_Fiscal_Eletronica.Tests
         }
 
         /// <summary>
+        /// Transmite e consulta a nota pelo Menu, como o usuário: ela fica autorizada na SEFAZ.
+        /// </summary>
+        public static void Autoriza(Menu menu, long nota)
+        {
+            Seleciona(menu, nota);
+            Clica(menu, "cmdEnvia");
+            Seleciona(menu, nota);
+            Clica(menu, "cmdConsulta");
+        }
+
+        /// <summary>
         /// O texto publicado na janela de mensagens do Menu.
         /// </summary>
         public static string Publicado(Menu menu)
@@ -126,7 +137,9 @@ namespace Nota_Fiscal_Eletronica.Tests
                         janela.DialogResult = RespostaMensagem;
                     }
                     else
-                        tratador(janela);
+                        // Fora do Tick: o timer não dispara de novo enquanto o Tick não termina,
+                        // e o tratador pode abrir outras janelas modais.
+                        janela.BeginInvoke(tratador, janela);
                 }
             };
             vigia.Start();
