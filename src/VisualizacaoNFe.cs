@@ -24,7 +24,7 @@ namespace Nota_Fiscal_Eletronica
         private List<string> QRCodes = new List<string>();
 
         // Fonte com os acentos do português (pacote fonts-dejavu-core)
-        private const string FontePDF = "/usr/share/fonts/truetype/dejavu/DejaVuSansMono.ttf";
+        private const string FontePDF = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
 
         public VisualizacaoNFe()
         {

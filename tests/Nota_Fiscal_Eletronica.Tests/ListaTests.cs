@@ -66,5 +66,22 @@ namespace Nota_Fiscal_Eletronica.Tests
                 Assert.Empty(Mensagens);
             });
         }
+    
+        [Fact]
+        public void Fechar_com_notas_pendentes_pergunta_antes()
+        {
+            NovoBanco(Nota + "(551000001, 1, 'ANA', '5', '102', '" + Hoje + "', 'k1', 'a.xml', NULL, 0, NULL, 0, 0)");
+            bool fechou = true;
+            Tela(() =>
+            {
+                Menu menu = AbreMenu();
+                RespostaMensagem = DialogResult.No;
+                menu.Close();
+                fechou = menu.IsDisposed || !menu.Visible;
+            });
+            Assert.False(fechou);
+            Assert.Equal(new[] { "ATENÇÃO PARA AS PENDÊNCIAS" + Environment.NewLine + Environment.NewLine + "Existem notas fiscal não enviadas ou não consultadas, deseja sair do gerenciador sem concluir?",
+                "Deseja realmente fechar esta aplicativo?" }, Mensagens);
+        }
     }
 }
