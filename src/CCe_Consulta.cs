@@ -284,17 +284,9 @@ namespace Nota_Fiscal_Eletronica
 
             string pRetorno = "";
             if (pNota.StartsWith("55"))
-            {
-                Servidores Servidor = new Servidores();
-                Servidor.Servidor = nServidor;
-                Servidor.iEstado = iEstado.ToString();
-                Servidor.Certifica(oCertificado);
-                pRetorno = Servidor.Evento(pLote.OuterXml);
-            }
+                pRetorno = Servidores_Configurado().Evento(pLote.OuterXml);
             else
-            {
                 pRetorno = ServidorNFC_Configurado().Evento(pLote.OuterXml);
-            }
             if (pRetorno.Length == 0)
                 return "Não foi possivel obter a resposta! (retorno em branco)";
             System.IO.File.WriteAllText(arqRetorno, pRetorno);
@@ -328,17 +320,9 @@ namespace Nota_Fiscal_Eletronica
                 string pPedido = "<consSitNFe xmlns=\"http://www.portalfiscal.inf.br/nfe\" versao=\"3.10\"><tpAmb>" + iAmbiente + "</tpAmb><xServ>CONSULTAR</xServ><chNFe>" + pChave + "</chNFe></consSitNFe>";
                 string pRetorno;
                 if (pNota.StartsWith("55"))
-                {
-                    Servidores Servidor = new Servidores();
-                    Servidor.Servidor = nServidor;
-                    Servidor.iEstado = iEstado.ToString();
-                    Servidor.Certifica(oCertificado);
-                    pRetorno = Servidor.Consulta(pPedido);
-                }
+                    pRetorno = Servidores_Configurado().Consulta(pPedido);
                 else
-                {
                     pRetorno = ServidorNFC_Configurado().Consulta(pPedido);
-                }
                 if (pRetorno.Length == 0)
                 {
                     lblRetorno.Text = "Não foi possivel obter a resposta! (retorno em branco)";
@@ -355,6 +339,15 @@ namespace Nota_Fiscal_Eletronica
         }
 
         #endregion
+
+        private Servidores Servidores_Configurado()
+        {
+            Servidores Servidor = new Servidores();
+            Servidor.Servidor = nServidor;
+            Servidor.iEstado = iEstado.ToString();
+            Servidor.Certifica(oCertificado);
+            return Servidor;
+        }
 
         private ServidorNFC ServidorNFC_Configurado()
         {

@@ -157,7 +157,6 @@ namespace Nota_Fiscal_Eletronica
                 Conexao = new OleDbConnection(strConexao);
                 Comando = Conexao.CreateCommand();
                 Comando.CommandText = strSelecao;
-                foreach (object valor in Parametros) Comando.Parameters.AddWithValue("?", valor);
                 if (Conexao.State != ConnectionState.Open)
                 {
                     Conexao.Open();
