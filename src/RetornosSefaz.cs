@@ -33,7 +33,6 @@ namespace NFe3
     public class TRetEnviNFeInfRec
     {
         public string nRec;
-        public string tMed;
     }
 
     [XmlRoot("retConsReciNFe", Namespace = Resposta.NS)]
@@ -56,7 +55,6 @@ namespace NFe3
     [XmlType(Namespace = Resposta.NS)]
     public class TProtNFeInfProt
     {
-        public string chNFe;
         public string dhRecbto;
         public string nProt;
         public string digVal;
