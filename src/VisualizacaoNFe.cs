@@ -88,7 +88,8 @@ namespace Nota_Fiscal_Eletronica
                 pLinhas.Add("Valor total da nota: R$ " + Valor(pDoc, "ICMSTot", "vNF"));
 
                 Danfes.Add(pLinhas.ToArray());
-                QRCodes.Add(pCodigo.StartsWith("65") ? pNota["NFC_QRcode"].ToString() : "");
+                string pImagemQR = pCodigo.StartsWith("65") ? pNota["NFC_QRcode"].ToString() : "";
+                QRCodes.Add(pImagemQR);
 
                 TabPage pAba = new TabPage("NF " + pCodigo);
                 TextBox pTexto = new TextBox();
@@ -99,12 +100,12 @@ namespace Nota_Fiscal_Eletronica
                 pTexto.Dock = DockStyle.Fill;
                 pTexto.Lines = pLinhas.ToArray();
                 pAba.Controls.Add(pTexto);
-                if (File.Exists(QRCodes[QRCodes.Count - 1]))
+                if (File.Exists(pImagemQR))
                 {
                     PictureBox pQRCode = new PictureBox();
                     pQRCode.SizeMode = PictureBoxSizeMode.AutoSize;
                     pQRCode.Dock = DockStyle.Right;
-                    pQRCode.Image = new Bitmap(new MemoryStream(File.ReadAllBytes(QRCodes[QRCodes.Count - 1])));
+                    pQRCode.Image = new Bitmap(new MemoryStream(File.ReadAllBytes(pImagemQR)));
                     pAba.Controls.Add(pQRCode);
                 }
                 tabNotas.TabPages.Add(pAba);
