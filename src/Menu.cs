@@ -3034,6 +3034,8 @@ namespace Nota_Fiscal_Eletronica
                 eDanfe.Kill();
             }
             catch { }
+            // Fechamento já decidido pelo próprio programa (Application.Exit): não pergunta de novo
+            if (e.CloseReason == CloseReason.ApplicationExitCall) return;
             // Prevenir o fechamento do menu caso a nota não tenha sido enviada!
             if (NFpendente > 0)
             {
@@ -3046,7 +3048,7 @@ namespace Nota_Fiscal_Eletronica
 
             if (MessageBox.Show("Deseja realmente fechar esta aplicativo?", "Exemplar Software - Gerenciador de NFe", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Stop) == System.Windows.Forms.DialogResult.Yes)
             {
-                Application.Exit(); // encerra aplicativo..
+                if (!e.Cancel) Application.Exit(); // encerra aplicativo..
             }
             else
             {

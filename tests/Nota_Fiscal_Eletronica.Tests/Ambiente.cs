@@ -31,6 +31,10 @@ namespace Nota_Fiscal_Eletronica.Tests
             new Sefaz.ServidorSefaz().Inicia(18085);
         }
         public static DialogResult RespostaMensagem = DialogResult.OK;
+        /// <summary>
+        /// Respostas das próximas caixas de mensagem, em ordem; acabadas, vale RespostaMensagem.
+        /// </summary>
+        public static Queue<DialogResult> Respostas = new Queue<DialogResult>();
 
         /// <summary>
         /// Banco novo do esquema: empresa em SP, homologação, certificado A1 de teste; pasta NFe vazia.
@@ -46,6 +50,7 @@ namespace Nota_Fiscal_Eletronica.Tests
             foreach (string comando in comandos) Sql(comando);
             Mensagens.Clear();
             RespostaMensagem = DialogResult.OK;
+            Respostas.Clear();
         }
 
         /// <summary>
@@ -134,7 +139,7 @@ namespace Nota_Fiscal_Eletronica.Tests
                     if (texto != null)
                     {
                         Mensagens.Add((string)texto.GetValue(janela));
-                        janela.DialogResult = RespostaMensagem;
+                        janela.DialogResult = Respostas.Count > 0 ? Respostas.Dequeue() : RespostaMensagem;
                     }
                     else
                         // Fora do Tick: o timer não dispara de novo enquanto o Tick não termina,

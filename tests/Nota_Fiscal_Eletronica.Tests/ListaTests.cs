@@ -71,17 +71,27 @@ namespace Nota_Fiscal_Eletronica.Tests
         public void Fechar_com_notas_pendentes_pergunta_antes()
         {
             NovoBanco(Nota + "(551000001, 1, 'ANA', '5', '102', '" + Hoje + "', 'k1', 'a.xml', NULL, 0, NULL, 0, 0)");
-            bool fechou = true;
+            string[] perguntas = { "ATENÇÃO PARA AS PENDÊNCIAS" + Environment.NewLine + Environment.NewLine + "Existem notas fiscal não enviadas ou não consultadas, deseja sair do gerenciador sem concluir?",
+                "Deseja realmente fechar esta aplicativo?" };
             Tela(() =>
             {
                 Menu menu = AbreMenu();
+                // Não às pendências fica aberto, mesmo com Sim à segunda pergunta
                 RespostaMensagem = DialogResult.No;
+                Respostas.Enqueue(DialogResult.No);
+                Respostas.Enqueue(DialogResult.Yes);
                 menu.Close();
-                fechou = menu.IsDisposed || !menu.Visible;
+                Assert.False(menu.IsDisposed || !menu.Visible);
+                Assert.Equal(perguntas, Mensagens);
+
+                // Sim, Sim fecha sem perguntar de novo (se as perguntas voltarem, o Não as encerra)
+                Mensagens.Clear();
+                Respostas.Enqueue(DialogResult.Yes);
+                Respostas.Enqueue(DialogResult.Yes);
+                menu.Close();
+                Assert.True(menu.IsDisposed);
+                Assert.Equal(perguntas, Mensagens);
             });
-            Assert.False(fechou);
-            Assert.Equal(new[] { "ATENÇÃO PARA AS PENDÊNCIAS" + Environment.NewLine + Environment.NewLine + "Existem notas fiscal não enviadas ou não consultadas, deseja sair do gerenciador sem concluir?",
-                "Deseja realmente fechar esta aplicativo?" }, Mensagens);
         }
     }
 }
