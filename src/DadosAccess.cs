@@ -56,12 +56,13 @@ namespace Nota_Fiscal_Eletronica
         {
             try {
                 // Any failure, including a data set with no tables or an invalid filter or sort
-                // expression, is swallowed and null is returned.
+                // expression, shows the message and returns null.
                 DataView New_Meu_DV = new DataView(Get_DS().Tables[0],
                     filtro, ordem, DataViewRowState.CurrentRows);
                 return New_Meu_DV;
             }
-            catch {
+            catch (Exception e) {
+                MessageBox.Show(e.Message);
                 return null;    
             }
         }
@@ -114,6 +115,10 @@ namespace Nota_Fiscal_Eletronica
             {
                 return e.Message;
             }
+            finally
+            {
+                if (Conexao != null) Conexao.Close();
+            }
         }
 
         public Int64 Exec_MAX()
@@ -146,6 +151,10 @@ namespace Nota_Fiscal_Eletronica
             {
                 MessageBox.Show(e.Message);
                 return 0;
+            }
+            finally
+            {
+                if (Conexao != null) Conexao.Close();
             }
         }
 
@@ -185,6 +194,10 @@ namespace Nota_Fiscal_Eletronica
                 MessageBox.Show(e.Message);
                 return "";
             }
+            finally
+            {
+                if (Conexao != null) Conexao.Close();
+            }
         }
 
         public double Exec_MAX_Double()
@@ -218,6 +231,10 @@ namespace Nota_Fiscal_Eletronica
             {
                 MessageBox.Show(e.Message);
                 return 0;
+            }
+            finally
+            {
+                if (Conexao != null) Conexao.Close();
             }
         }
 

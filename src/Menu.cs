@@ -1111,6 +1111,7 @@ namespace Nota_Fiscal_Eletronica
                 if (listNota.SelectedRows.Count <= 0)
                 {
                     Mensagem.Publicar("Não exitem notas selecionadas!");
+                    cmdEnvia.Enabled = true;
                     return;
                 }
                 StatusNFe pStatus;
@@ -1468,7 +1469,7 @@ namespace Nota_Fiscal_Eletronica
                     return Teste;
                 }
 
-                Teste = Teste + (Convert.ToString(pEnvio.cStat) + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec.nRec + Environment.NewLine + Environment.NewLine;
+                Teste = Teste + (Convert.ToString(pEnvio.cStat) + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec?.nRec + Environment.NewLine + Environment.NewLine;
 
                 if (pEnvio.cStat == "103")
                 {
@@ -1662,14 +1663,21 @@ namespace Nota_Fiscal_Eletronica
                 parms.Flags = CspProviderFlags.UseDefaultKeyContainer;
                 System.Security.Cryptography.RSACryptoServiceProvider x509key = new System.Security.Cryptography.RSACryptoServiceProvider(parms);
                 x509key.PersistKeyInCsp = true;
-                RSAParameters exportedKey = x509key.ExportParameters(true);
-                byte[] x509Parms = x509key.ExportCspBlob(true);
+                RSAParameters exportedKey = x509key.ExportParameters(false);
 
-                try
+                // O certificado da chave do provedor fica no repositório do usuário
+                X509Store oX509Store = new X509Store("My", StoreLocation.CurrentUser);
+                oX509Store.Open(OpenFlags.ReadOnly);
+                foreach (X509Certificate2 Cert in oX509Store.Certificates)
                 {
-                    oX509Cert = new X509Certificate2(x509Parms);
+                    try
+                    {
+                        if (Convert.ToBase64String(((RSA)Cert.PublicKey.Key).ExportParameters(false).Modulus) == Convert.ToBase64String(exportedKey.Modulus))
+                            oX509Cert = Cert;
+                    }
+                    catch { }
                 }
-                catch { }
+                oX509Store.Close();
 
             }
             catch { }
@@ -1699,6 +1707,7 @@ namespace Nota_Fiscal_Eletronica
                 if (listNota.SelectedRows.Count <= 0)
                 {
                     Mensagem.Publicar("Não exitem notas selecionadas!");
+                    cmdConsulta.Enabled = true;
                     return;
                 }
                 StatusNFe pStatus;
@@ -2592,6 +2601,8 @@ namespace Nota_Fiscal_Eletronica
                         {
                             Mensagem.Publicar("Erro ao enviar e-mail (Smtp error): " + ex.Message + " em " + ex.InnerException + " em " + ex.Source);
                         }
+                        pEmail.Dispose();
+                        cServer.Dispose();
                     }
                     else
                     {
@@ -2874,7 +2885,7 @@ namespace Nota_Fiscal_Eletronica
                 + "<serie>" + pSerie + "</serie>"
                 + "<nNFIni>" + pNFInicial + "</nNFIni>"
                 + "<nNFFin>" + pNFFinal + "</nNFFin>"
-                + "<xJust>" + pJustificativa + "</xJust>"
+                + "<xJust>" + System.Security.SecurityElement.Escape(pJustificativa) + "</xJust>"
                 + "</infInut></inutNFe>";
                 if (System.IO.File.Exists(ArqPedido)) System.IO.File.Delete(ArqPedido);
                 System.IO.StreamWriter SW2 = System.IO.File.CreateText(ArqPedido);
@@ -3019,7 +3030,10 @@ namespace Nota_Fiscal_Eletronica
                 }
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Ocorreu o erro ao inutilizar Nota Fiscal: " + ex.Message);
+            }
 
         }
 
@@ -3425,6 +3439,7 @@ namespace Nota_Fiscal_Eletronica
                 System.IO.FileMode.Create);
             img.Save(f, System.Drawing.Imaging.ImageFormat.Jpeg);
             f.Close();
+            img.Dispose();
             return caminho;
 
         }

@@ -514,7 +514,8 @@ namespace Nota_Fiscal_Eletronica
         }
         /// <summary>
         /// Consulta queries a single invoice. Only SP and SP test are handled, so every other
-        /// server returns an empty string. All exceptions are swallowed silently.
+        /// server returns an empty string. Errors are shown in a MessageBox and the method returns
+        /// an empty string.
         /// </summary>
         public string Consulta(string Mensagem)
         {
@@ -555,8 +556,9 @@ namespace Nota_Fiscal_Eletronica
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Erro na consulta da NFe: " + ex.Message.ToString());
             }
             return sRetorno;
         }

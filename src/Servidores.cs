@@ -134,8 +134,9 @@ namespace Nota_Fiscal_Eletronica
                         this.Servidor = ServUF.MS;
                         break;
 
-                    // These codes go to the shared SVRS endpoint. The hyphenated "SV-RS" is
-                    // matched as written.
+                    // These codes, the combo entry "SVRS" and the hyphenated "SV-RS", go to the
+                    // shared SVRS endpoint.
+                    case "SVRS":
                     case "SV-RS":
                     case "AC":
                     case "AL":
@@ -153,10 +154,12 @@ namespace Nota_Fiscal_Eletronica
                         this.Servidor = ServUF.SVRS;
                         break;
 
-                    // These codes, and the hyphenated "SV-AN", share the SVAN endpoint.
+                    // These codes, the combo entry "SVAN" and the hyphenated "SV-AN", share the
+                    // SVAN endpoint.
                     case "MA":
                     case "PA":
                     case "PI":
+                    case "SVAN":
                     case "SV-AN":
                         this.Servidor = ServUF.SVAN;
                         break;
@@ -1055,10 +1058,12 @@ namespace Nota_Fiscal_Eletronica
                     Retorno = oRetorno.OuterXml;
                 }
             }
-            catch (Exception) { /* Erro */ }
+            catch (Exception e)
+            {
+                // As in the other methods, the error is shown and an empty string is returned.
+                MessageBox.Show("Erro na consulta da NFe: " + e.Message.ToString());
+            }
             
-            // Failures in this method are swallowed without a message. An empty result cannot be
-            // told apart from an endpoint with no block or from a failed call.
             return Retorno;
         }
 

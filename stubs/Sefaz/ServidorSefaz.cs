@@ -89,6 +89,10 @@ namespace Sefaz
                     return Raiz("retConsStatServ", "3.10", cabecalho + E("cStat", "107") + E("xMotivo", "Servico em Operacao") + E("cUF", cUF) + E("dhRecbto", Agora()));
 
                 case "enviNFe":
+                    // O lote todo é recusado quando uma nota é de outra UF que a do web service
+                    foreach (XmlElement nfe in msg.GetElementsByTagName("NFe", NS))
+                        if (Campo(nfe, "cUF", cUF) != cUF)
+                            return Raiz("retEnviNFe", "3.10", cabecalho + E("cStat", "226") + E("xMotivo", "Rejeicao: Codigo da UF do Emitente diverge da UF autorizadora") + E("cUF", cUF) + E("dhRecbto", Agora()));
                     string protocolos = "";
                     foreach (XmlElement nfe in msg.GetElementsByTagName("NFe", NS))
                     {

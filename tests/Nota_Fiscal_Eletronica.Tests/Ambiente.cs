@@ -151,13 +151,18 @@ namespace Nota_Fiscal_Eletronica.Tests
         }
 
         /// <summary>
-        /// Abre o Menu como o programa: Load com a escolha do servidor (o da configuração).
+        /// Abre o Menu como o programa: Load com a escolha do servidor (o da configuração, ou o
+        /// servidor dado, escolhido na lista).
         /// </summary>
-        public static Menu AbreMenu(Action<Form> tratador = null)
+        public static Menu AbreMenu(Action<Form> tratador = null, string servidor = null)
         {
             Responde(janela =>
             {
-                if (janela is Escolhe_Certificado) janela.AcceptButton.PerformClick();
+                if (janela is Escolhe_Certificado)
+                {
+                    if (servidor != null) Campo<ComboBox>(janela, "cboServidor").SelectedItem = servidor;
+                    janela.AcceptButton.PerformClick();
+                }
                 else if (tratador != null) tratador(janela);
             });
             Menu menu = new Menu(false);

@@ -49,6 +49,17 @@ namespace Nota_Fiscal_Eletronica.Tests
                 Assert.Equal(new[] { "Nota fiscal eletrônica inutilizada com sucesso!" }, Mensagens);
             });
             Assert.Equal(2L, Sql("SELECT COUNT(*) FROM Faturamento_NotaFiscal_Inutilizada WHERE Modelo = '55' OR Modelo = '65'"));
+
+            // O SCAN (contingência) não tem serviço de inutilização: a falha é mostrada
+            Mensagens.Clear();
+            Sql("UPDATE CD_Configura SET NFE_AMBIENTE = '1'");
+            Tela(() =>
+            {
+                Menu menu = AbreMenu(Preenche("12345678000195", "35", "55", "1", "30", "30", ""), "SCAN");
+                Clica(menu, "btInutilizar");
+                Assert.StartsWith("Ocorreu o erro ao inutilizar Nota Fiscal: ", Assert.Single(Mensagens));
+            });
+            Assert.Equal(2L, Sql("SELECT COUNT(*) FROM Faturamento_NotaFiscal_Inutilizada"));
         }
 
         static System.Drawing.Color Color(Menu menu)

@@ -1,6 +1,9 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Xunit;
 using static Nota_Fiscal_Eletronica.Tests.Ambiente;
@@ -36,6 +39,74 @@ namespace Nota_Fiscal_Eletronica.Tests
                     new[] { "L1", "L2", "L3", "L4" }.Select(l => Campo<Label>(menu, l).Text).ToArray());
                 Assert.Empty(Mensagens);
             });
+        }
+
+        [Fact]
+        public void Servidor_escolhido_na_lista_e_o_da_transmissao()
+        {
+            NovoBanco("UPDATE CD_Configura SET NFE_AMBIENTE = '1'");
+            foreach (string servidor in new[] { "SVRS", "SVAN" })
+            {
+                Tela(() =>
+                {
+                    object escolhido = Campo<object>(AbreMenu(null, servidor), "Servidor");
+                    Assert.Equal(servidor, escolhido.GetType().GetMethod("RetornaServ").Invoke(escolhido, null));
+                });
+            }
+        }
+
+        [Fact]
+        public void Inicio_com_a_chave_do_provedor_A3_assina_e_transmite()
+        {
+            // O "token": a chave do certificado de teste no contêiner padrão do provedor, e o
+            // certificado no repositório "My" do usuário, com a chave no contêiner que o Mono
+            // lhe dá (o que faz o certmgr -importKey)
+            X509Certificate2 teste = new X509Certificate2(Path.Combine(Pasta, "Dados", "teste.pfx"), "1234", X509KeyStorageFlags.Exportable);
+            X509Certificate2 publico = new X509Certificate2(teste.RawData);
+            CspParameters provedor = new CspParameters(1);
+            provedor.ProviderName = "Token de teste";
+            provedor.Flags = CspProviderFlags.UseDefaultKeyContainer;
+            CspParameters doRepositorio = new CspParameters();
+            doRepositorio.KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(teste.RawData).Hash);
+            GuardaChave(provedor, teste);
+            GuardaChave(doRepositorio, teste);
+            X509Store repositorio = new X509Store("My", StoreLocation.CurrentUser);
+            repositorio.Open(OpenFlags.ReadWrite);
+            repositorio.Add(publico);
+            try
+            {
+                NovoBanco("UPDATE CD_CONFIG_DEFINE SET RESULTADO = '3' WHERE CAMPO = 164", "INSERT INTO CD_CONFIG_DEFINE VALUES (167, '1'), (168, 'Token de teste')");
+                NovaNota(551000017);
+                Tela(() =>
+                {
+                    Menu menu = AbreMenu();
+                    Assert.Empty(Mensagens);
+                    Autoriza(menu, 551000017);
+                    Assert.Contains("AUTORIZADO! Protocolo: ", Publicado(menu));
+                });
+            }
+            finally
+            {
+                repositorio.Remove(publico);
+                repositorio.Close();
+                ApagaChave(provedor);
+                ApagaChave(doRepositorio);
+            }
+        }
+
+        static void GuardaChave(CspParameters conteiner, X509Certificate2 certificado)
+        {
+            ApagaChave(conteiner);
+            RSACryptoServiceProvider chave = new RSACryptoServiceProvider(conteiner);
+            chave.ImportParameters(((RSA)certificado.PrivateKey).ExportParameters(true));
+            chave.PersistKeyInCsp = true;
+        }
+
+        static void ApagaChave(CspParameters conteiner)
+        {
+            RSACryptoServiceProvider chave = new RSACryptoServiceProvider(conteiner);
+            chave.PersistKeyInCsp = false;
+            chave.Clear();
         }
 
         [Fact]

@@ -26,13 +26,19 @@ namespace Nota_Fiscal_Eletronica.Tests
             NovoBanco();
             NovaNota(551000001);
             Sql("INSERT INTO Faturamento_NotaFiscal (Código, Nome, DataEmissao, NFe_Chave, NFe_ArquivoXML) VALUES (551000002, 'SEM ARQUIVO', '" + Hoje + "', '" + Chave(551000002) + "', 'nao-existe.xml')");
+            // Nota de outra UF: a SEFAZ recusa o lote, sem recibo
+            NovaNota(551000009);
+            string outraUF = Path.Combine(Pasta, "NFe", "551000009", "nota.xml");
+            File.WriteAllText(outraUF, File.ReadAllText(outraUF).Replace("<cUF>35</cUF>", "<cUF>41</cUF>"));
             Tela(() =>
             {
                 Menu menu = AbreMenu();
-                Seleciona(menu, 551000001, 551000002);
+                Seleciona(menu, 551000001, 551000002, 551000009);
                 Clica(menu, "cmdEnvia");
                 Assert.Contains("Arquivo da NFe não foi encontrado!", Publicado(menu));
                 Assert.Contains("103 Lote recebido com sucesso", Publicado(menu));
+                Assert.Contains("226 Rejeicao: Codigo da UF do Emitente diverge da UF autorizadora", Publicado(menu));
+                Assert.Equal(false, Sql("SELECT NFe_stEnviado FROM Faturamento_NotaFiscal WHERE Código = 551000009"));
                 string recibo = (string)Sql("SELECT NFe_AssinadoXML FROM Faturamento_NotaFiscal WHERE Código = 551000001");
                 Assert.Matches("^[0-9]{15}$", recibo);
                 Assert.Equal(3L, Sql("SELECT NFe_stAssinado + NFe_stValidado + NFe_stEnviado FROM Faturamento_NotaFiscal WHERE Código = 551000001"));
