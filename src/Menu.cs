@@ -62,11 +62,11 @@ namespace Nota_Fiscal_Eletronica
         /// <summary>
         /// Cria o gerenciador de notas.
         /// </summary>
-        /// <param name="AA">Ativa o envio automático ao carregar.</param>
-        public Menu(bool AA)
+        /// <param name="envioAutomatico">Ativa o envio automático ao carregar.</param>
+        public Menu(bool envioAutomatico)
         {
             InitializeComponent();
-            AutoAuto = AA;
+            AutoAuto = envioAutomatico;
         }
 
         protected override void Dispose(bool disposing)
@@ -1178,7 +1178,7 @@ namespace Nota_Fiscal_Eletronica
         private string Enviar(string nChave, string nNota, string arqXMLoriginal)
         {
             // Declaração
-            string Teste = "";
+            string sResultado = "";
             string arqAssinado = "";
             string arqLote = "";
             string arqRetorno = "";
@@ -1199,8 +1199,8 @@ namespace Nota_Fiscal_Eletronica
                 if (!System.IO.File.Exists(arqXMLoriginal))
                 {
                     // arquivo não encontrado
-                    Teste = Teste + "Arquivo da NFe não foi encontrado!" + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Arquivo da NFe não foi encontrado!" + Environment.NewLine;
+                    return sResultado;
                 }
 
                 // carrega NFe para ser assinada..
@@ -1339,9 +1339,9 @@ namespace Nota_Fiscal_Eletronica
                         rNode.InnerText = strDATASEFAZ;
                         qrCodeNod.AppendChild(rNode);
 
-                        XmlNode Rowsub = xQrDoc.DocumentElement;
+                        XmlNode RaizNFe = xQrDoc.DocumentElement;
                         // Insere o novo elemento após o primeiro filho (infNFe).
-                        Rowsub.InsertAfter(qrCodeElem, Rowsub.FirstChild);
+                        RaizNFe.InsertAfter(qrCodeElem, RaizNFe.FirstChild);
 
                         if (System.IO.File.Exists(arqAssinado)) System.IO.File.Delete(arqAssinado);
                         // grava o novo arquivo NFC-e
@@ -1372,21 +1372,21 @@ namespace Nota_Fiscal_Eletronica
                 }
                 catch (Exception e)
                 {
-                    Teste = Teste + "Erro ao gerar QrCode : " + e.Message + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Erro ao gerar QrCode : " + e.Message + Environment.NewLine;
+                    return sResultado;
                 }
 
                 if (!System.IO.File.Exists(arqAssinado))
                 {
-                    Teste = Teste + "Arquivo da NFe assinado não foi encontrado!" + Environment.NewLine + "Assine antes de validar!" + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Arquivo da NFe assinado não foi encontrado!" + Environment.NewLine + "Assine antes de validar!" + Environment.NewLine;
+                    return sResultado;
                 }
 
                 // Valida pelo XSD
                 Validacao VerificaXSD = new Validacao();
                 string strValidacao = VerificaXSD.validaXML(arqAssinado, Application.StartupPath.ToString() + "\\xsd3\\nfe_v3.10.xsd");
-                if (strValidacao != string.Empty) { Teste = Teste + strValidacao + Environment.NewLine; return Teste; }
-                if (strValidacao == "NotFound") { Teste = Teste + "Arquivo não encontrado!" + Environment.NewLine; return Teste; }
+                if (strValidacao != string.Empty) { sResultado = sResultado + strValidacao + Environment.NewLine; return sResultado; }
+                if (strValidacao == "NotFound") { sResultado = sResultado + "Arquivo não encontrado!" + Environment.NewLine; return sResultado; }
 
                 // Marca como validado!
                 pAccessDados = new DadosAccess();
@@ -1409,15 +1409,15 @@ namespace Nota_Fiscal_Eletronica
                 else
                 {
                     // erro ao gerar lote!
-                    Teste = Teste + "Não foi possivel localizar o arquivo de Lote de NFe!" + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Não foi possivel localizar o arquivo de Lote de NFe!" + Environment.NewLine;
+                    return sResultado;
                 }
 
                 // Valida lote...
                 Validacao VerificaXSDlote = new Validacao();
                 string strValidacaoLote = VerificaXSDlote.validaXML(arqLote, Application.StartupPath.ToString() + "\\xsd3\\enviNFe_v3.10.xsd");
-                if (strValidacaoLote != string.Empty) { Teste = Teste + strValidacaoLote + Environment.NewLine; return Teste; }
-                if (strValidacaoLote == "NotFound") { Teste = Teste + "Arquivo não encontrado!" + Environment.NewLine; return Teste; }
+                if (strValidacaoLote != string.Empty) { sResultado = sResultado + strValidacaoLote + Environment.NewLine; return sResultado; }
+                if (strValidacaoLote == "NotFound") { sResultado = sResultado + "Arquivo não encontrado!" + Environment.NewLine; return sResultado; }
 
                 // Envio do arquivo
                 if (nNota.StartsWith("55"))
@@ -1432,18 +1432,18 @@ namespace Nota_Fiscal_Eletronica
                     }
                     catch (Exception ex)
                     {
-                        Teste = Teste + "Erro no Envio: " + ex.Message + Environment.NewLine;
-                        return Teste;
+                        sResultado = sResultado + "Erro no Envio: " + ex.Message + Environment.NewLine;
+                        return sResultado;
                     }
-                    if (Teste.Contains("Erro no Envio: "))
+                    if (sResultado.Contains("Erro no Envio: "))
                         System.Threading.Thread.Sleep(3000);
                 }
 
 
                 if (sMsg.Length == 0)
                 {
-                    Teste = Teste + "Não foi possivel obter a resposta! (retorno em branco)" + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Não foi possivel obter a resposta! (retorno em branco)" + Environment.NewLine;
+                    return sResultado;
                 }
 
                 // carrega resultados...
@@ -1465,11 +1465,11 @@ namespace Nota_Fiscal_Eletronica
                 }
                 else
                 {
-                    Teste = Teste + "Não foi possivel localizar o arquivo de retorno!" + Environment.NewLine;
-                    return Teste;
+                    sResultado = sResultado + "Não foi possivel localizar o arquivo de retorno!" + Environment.NewLine;
+                    return sResultado;
                 }
 
-                Teste = Teste + (Convert.ToString(pEnvio.cStat) + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec?.nRec + Environment.NewLine + Environment.NewLine;
+                sResultado = sResultado + (Convert.ToString(pEnvio.cStat) + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec?.nRec + Environment.NewLine + Environment.NewLine;
 
                 if (pEnvio.cStat == "103")
                 {
@@ -1481,16 +1481,16 @@ namespace Nota_Fiscal_Eletronica
                     sAtualiza = pAccessDados.Exec_SQL();
                     if (sAtualiza != "OK")
                     {
-                        Teste = Teste + "Não foi possivel atualizar o n. de recibo no banco de dados!" + Environment.NewLine;
+                        sResultado = sResultado + "Não foi possivel atualizar o n. de recibo no banco de dados!" + Environment.NewLine;
                     }
                 }
             }
             catch (Exception ex)
             {
-                Teste = Teste + "Ocorreu um erro no método Enviar: " + ex.Message + " em " + ex.StackTrace;
+                sResultado = sResultado + "Ocorreu um erro no método Enviar: " + ex.Message + " em " + ex.StackTrace;
             }
 
-            return Teste;
+            return sResultado;
 
         }// Enviar
 
@@ -1781,7 +1781,7 @@ namespace Nota_Fiscal_Eletronica
         /// <returns></returns>
         private string Consultar(string nChave, string nNota, string nRecibo)
         {
-            string Teste = "";
+            string sResultado = "";
             string sAtualiza = "";
 
             try
@@ -1829,10 +1829,10 @@ namespace Nota_Fiscal_Eletronica
                     }
                     catch (Exception ex)
                     {
-                        Teste = Teste + "Erro na Consulta: " + ex.Message + Environment.NewLine;
-                        return Teste;
+                        sResultado = sResultado + "Erro na Consulta: " + ex.Message + Environment.NewLine;
+                        return sResultado;
                     }
-                    if (Teste.Contains("Erro na Consulta: "))
+                    if (sResultado.Contains("Erro na Consulta: "))
                         System.Threading.Thread.Sleep(3000);
                 }
 
@@ -1862,7 +1862,7 @@ namespace Nota_Fiscal_Eletronica
                 }
                 else
                 {
-                    Teste = Teste + "Não foi localizado o retorno da SEFAZ!" + Environment.NewLine;
+                    sResultado = sResultado + "Não foi localizado o retorno da SEFAZ!" + Environment.NewLine;
                 }
 
                 // Analizar o cStat
@@ -1888,38 +1888,38 @@ namespace Nota_Fiscal_Eletronica
                         sAtualiza = pAccessDados.Exec_SQL();
                         if (sAtualiza != "OK")
                         {
-                            Teste = Teste + "Não foi possivel atualizar o n. do protocolo no banco de dados!" + Environment.NewLine;
+                            sResultado = sResultado + "Não foi possivel atualizar o n. do protocolo no banco de dados!" + Environment.NewLine;
                         }
                         else
                         {
-                            Teste = Teste + "AUTORIZADO! Protocolo: " + pRetorno.protNFe[0].infProt.nProt.ToString() + Environment.NewLine + Environment.NewLine;
+                            sResultado = sResultado + "AUTORIZADO! Protocolo: " + pRetorno.protNFe[0].infProt.nProt.ToString() + Environment.NewLine + Environment.NewLine;
                         }
                     }
                     else
                     {
-                        Teste = Teste + pRetorno.protNFe[0].infProt.cStat + ", " + pRetorno.protNFe[0].infProt.xMotivo + Environment.NewLine;
+                        sResultado = sResultado + pRetorno.protNFe[0].infProt.cStat + ", " + pRetorno.protNFe[0].infProt.xMotivo + Environment.NewLine;
                     }
                 }
                 else if (pRetorno.cStat == "105")
                 {
-                    Teste = Teste + "105, Lote em processamento" + Environment.NewLine;
+                    sResultado = sResultado + "105, Lote em processamento" + Environment.NewLine;
                 }
                 else if (pRetorno.cStat == "106")
                 {
-                    Teste = Teste + "106, Reenviar Lote não localizado" + Environment.NewLine;
+                    sResultado = sResultado + "106, Reenviar Lote não localizado" + Environment.NewLine;
                 }
                 else
                 {
-                    Teste = Teste + (Convert.ToString(pRetorno.cStat) + " " + pRetorno.xMotivo) + Environment.NewLine;
+                    sResultado = sResultado + (Convert.ToString(pRetorno.cStat) + " " + pRetorno.xMotivo) + Environment.NewLine;
                 }
             }
             catch (Exception ex)
             {
-                Teste = Teste + "Ocorreu um erro no método Consultar: " + ex.Message + " em " + ex.StackTrace;
+                sResultado = sResultado + "Ocorreu um erro no método Consultar: " + ex.Message + " em " + ex.StackTrace;
             }
 
 
-            return Teste;
+            return sResultado;
 
 
         }// Consultar
@@ -2237,7 +2237,7 @@ namespace Nota_Fiscal_Eletronica
                 }
                 catch { }
 
-                VisualizacaoNFe oDacte;
+                VisualizacaoNFe oDanfe;
                 try
                 {
                     if (chkAntigo.Checked)
@@ -2246,9 +2246,9 @@ namespace Nota_Fiscal_Eletronica
                     }
                     else
                     {
-                        oDacte = new VisualizacaoNFe();
-                        oDacte.CarregaDanfe("");
-                        oDacte.ShowDialog();
+                        oDanfe = new VisualizacaoNFe();
+                        oDanfe.CarregaDanfe("");
+                        oDanfe.ShowDialog();
                     }
                 }
                 catch (Exception ex)
@@ -2439,13 +2439,13 @@ namespace Nota_Fiscal_Eletronica
                 //---------------------------------
                 Mensagem.Publicar("Enviando e-mail da NFe " + pNota + ":");
 
-                string città = "";
-                città = MontaNFeFim(Registro);
+                string arqProcNFe = "";
+                arqProcNFe = MontaNFeFim(Registro);
 
-                if (System.IO.File.Exists(città))
+                if (System.IO.File.Exists(arqProcNFe))
                 {
 
-                    pAnexo = città;
+                    pAnexo = arqProcNFe;
 
                     //************************************
                     // Dados do cliente
@@ -2464,15 +2464,15 @@ namespace Nota_Fiscal_Eletronica
 
                     if (pEmailDestinoBase.Length > 0)
                     {
-                        pPDFAnexo = città.Replace(".xml", ".pdf");
+                        pPDFAnexo = arqProcNFe.Replace(".xml", ".pdf");
 
-                        VisualizacaoNFe Dacte;
+                        VisualizacaoNFe Danfe;
                         try
                         {
-                            Dacte = new VisualizacaoNFe();
-                            Dacte.CarregaDanfe(pNota);
-                            Dacte.PDF(pPDFAnexo);
-                            Dacte.Dispose();
+                            Danfe = new VisualizacaoNFe();
+                            Danfe.CarregaDanfe(pNota);
+                            Danfe.PDF(pPDFAnexo);
+                            Danfe.Dispose();
                         }
                         catch
                         {
@@ -2488,8 +2488,8 @@ namespace Nota_Fiscal_Eletronica
                         System.Net.Mail.MailMessage pEmail = new System.Net.Mail.MailMessage();
 
                         // Rementente
-                        System.Net.Mail.MailAddress servidor = new System.Net.Mail.MailAddress(pEmailRemetente);
-                        pEmail.From = servidor;
+                        System.Net.Mail.MailAddress remetente = new System.Net.Mail.MailAddress(pEmailRemetente);
+                        pEmail.From = remetente;
 
                         // Destinatario(s)
                         string pEmailDestinoS = "";
@@ -2983,23 +2983,23 @@ namespace Nota_Fiscal_Eletronica
                 catch { }
                 SW22.Close();
 
-                XmlDocument pFileRetCanc = new XmlDocument();
+                XmlDocument pFileRetInut = new XmlDocument();
                 if (System.IO.File.Exists(ArqInutilizacao))
                 {
-                    pFileRetCanc.Load(ArqInutilizacao);
+                    pFileRetInut.Load(ArqInutilizacao);
                 }
 
                 DataSet pRetInutDataSet = new DataSet();
                 pRetInutDataSet.ReadXml(ArqInutilizacao, XmlReadMode.Auto);
 
-                DataRow ww;
-                ww = pRetInutDataSet.Tables[1].Rows[0];
-                if (ww[2].ToString() == "102")
+                DataRow infInut;
+                infInut = pRetInutDataSet.Tables[1].Rows[0];
+                if (infInut[2].ToString() == "102")
                 {
                     // Inutilizacao ok
                     DadosAccess pAccessInut = new DadosAccess();
                     pAccessInut.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
-                    pAccessInut.strSelecao = "INSERT INTO Faturamento_NotaFiscal_Inutilizada ( Modelo, Serie, NumeroInicial, NumeroFinal, Protocolo, DtHora ) VALUES ('" + ww[7].ToString() + "', '" + ww[8].ToString() + "', '" + ww[9].ToString() + "', '" + ww[10].ToString() + "', '" + ww[12].ToString() + "', '" + ww[11].ToString() + "')";
+                    pAccessInut.strSelecao = "INSERT INTO Faturamento_NotaFiscal_Inutilizada ( Modelo, Serie, NumeroInicial, NumeroFinal, Protocolo, DtHora ) VALUES ('" + infInut[7].ToString() + "', '" + infInut[8].ToString() + "', '" + infInut[9].ToString() + "', '" + infInut[10].ToString() + "', '" + infInut[12].ToString() + "', '" + infInut[11].ToString() + "')";
                     string Inutilizada = "";
                     Inutilizada = pAccessInut.Exec_SQL();
 
@@ -3025,7 +3025,7 @@ namespace Nota_Fiscal_Eletronica
                 }
                 else
                 {
-                    MessageBox.Show("Ocorreu o erro ao inutilizar Nota Fiscal (" + ww[2].ToString() + ") " + ww[3].ToString());
+                    MessageBox.Show("Ocorreu o erro ao inutilizar Nota Fiscal (" + infInut[2].ToString() + ") " + infInut[3].ToString());
                     return;
                 }
 

@@ -157,7 +157,7 @@ namespace Nota_Fiscal_Eletronica
                 // is read as a file path or URI, not as XML text. The other methods expect the XML
                 // itself.
                 document.Load(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
                                 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -173,7 +173,7 @@ namespace Nota_Fiscal_Eletronica
                     // Authorization, status, voiding and result queries use 3.10 here, while
                     // events use 1.00 and invoice queries use 2.00.
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     // Each if block stands on its own and no else is used. The order does not
                     // matter, because exactly one ServUF value can match.
                     sRetorno = retorno.OuterXml; 
@@ -188,7 +188,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml; 
                 }
 
@@ -201,7 +201,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -214,7 +214,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -227,7 +227,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -240,7 +240,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -253,7 +253,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -266,7 +266,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -279,7 +279,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -292,7 +292,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.homnfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -308,7 +308,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -321,7 +321,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
             }
@@ -344,7 +344,7 @@ namespace Nota_Fiscal_Eletronica
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -355,7 +355,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -368,7 +368,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -381,7 +381,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -395,7 +395,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -408,7 +408,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -421,7 +421,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -434,7 +434,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -447,7 +447,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -460,7 +460,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -474,7 +474,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF2(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -489,7 +489,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
                     // The PR status operation is nfeStatusServicoNF, which differs from the
                     // nfeStatusServicoNF2 name on the other servers.
-                    XmlNode retorno = ws.nfeStatusServicoNF(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -502,7 +502,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeStatusServicoNF(node2);
+                    XmlNode retorno = ws.nfeStatusServicoNF(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
             }
@@ -525,7 +525,7 @@ namespace Nota_Fiscal_Eletronica
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -538,7 +538,7 @@ namespace Nota_Fiscal_Eletronica
                     // The invoice query uses the older service with header version 2.00, under the
                     // nfe namespaces rather than the nfce ones.
                     ws.nfeCabecMsgValue.versaoDados = "2.00";
-                    XmlNode retorno = ws.nfeConsultaNF2(node2);
+                    XmlNode retorno = ws.nfeConsultaNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -551,7 +551,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfe.homologacao.consulta.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "2.00";
-                    XmlNode retorno = ws.nfeConsultaNF2(node2);
+                    XmlNode retorno = ws.nfeConsultaNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -574,7 +574,7 @@ namespace Nota_Fiscal_Eletronica
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
                                 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -585,7 +585,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -598,7 +598,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -611,7 +611,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -624,7 +624,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -637,7 +637,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -650,7 +650,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -663,7 +663,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -676,7 +676,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -689,7 +689,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF2(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF2(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -710,7 +710,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
                     // The PR voiding operation is nfeInutilizacaoNF, which differs from the
                     // nfeInutilizacaoNF2 name used on the other servers.
-                    XmlNode retorno = ws.nfeInutilizacaoNF(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -723,7 +723,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeInutilizacaoNF(node2);
+                    XmlNode retorno = ws.nfeInutilizacaoNF(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
             }
@@ -745,7 +745,7 @@ namespace Nota_Fiscal_Eletronica
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -756,7 +756,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -769,7 +769,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -782,7 +782,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -795,7 +795,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -808,7 +808,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -821,7 +821,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -834,7 +834,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -847,7 +847,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -860,7 +860,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -873,7 +873,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.homnfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacaoLote(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacaoLote(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -887,7 +887,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
                     // The PR result operation is nfeRetAutorizacao, without the "Lote" suffix.
-                    XmlNode retorno = ws.nfeRetAutorizacao(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacao(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -900,7 +900,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "3.10";
-                    XmlNode retorno = ws.nfeRetAutorizacao(node2);
+                    XmlNode retorno = ws.nfeRetAutorizacao(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
             }
@@ -922,7 +922,7 @@ namespace Nota_Fiscal_Eletronica
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(Mensagem);
-                XmlNode node2 = document.DocumentElement;
+                XmlNode nfeDadosMsg = document.DocumentElement;
 
                 //SP
                 if (Servidor == ServUF.SP)
@@ -933,7 +933,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -946,7 +946,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -959,7 +959,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -972,7 +972,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -985,7 +985,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -998,7 +998,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -1011,7 +1011,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -1024,7 +1024,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -1037,7 +1037,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -1055,7 +1055,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
 
@@ -1068,7 +1068,7 @@ namespace Nota_Fiscal_Eletronica
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
                     ws.nfeCabecMsgValue.versaoDados = "1.00";
-                    XmlNode retorno = ws.nfeRecepcaoEvento(node2);
+                    XmlNode retorno = ws.nfeRecepcaoEvento(nfeDadosMsg);
                     sRetorno = retorno.OuterXml;
                 }
             }
