@@ -160,7 +160,7 @@ namespace Nota_Fiscal_Eletronica
         private DadosAccess Dados(string sql, params object[] valores)
         {
             DadosAccess pAccessDados = new DadosAccess();
-            pAccessDados.strConexao = string.Format(strConexao, Application.StartupPath.ToString());
+            pAccessDados.strConexao = string.Format(strConexao, Application.StartupPath);
             pAccessDados.strSelecao = sql;
             pAccessDados.Parametros = valores;
             return pAccessDados;
@@ -268,7 +268,7 @@ namespace Nota_Fiscal_Eletronica
 
             pDoc.DocumentElement.AppendChild(pDoc.ImportNode(pXml.GetXml(), true));
 
-            string pPasta = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\";
+            string pPasta = Application.StartupPath + "\\NFe\\" + pNota + "\\";
             string arqEvento = pPasta + pChave + tpEvento + nSeqEvento + "-ass-eve.xml";
             string arqRetorno = pPasta + pChave + tpEvento + nSeqEvento + "-ret-eve.xml";
             if (!System.IO.Directory.Exists(pPasta)) System.IO.Directory.CreateDirectory(pPasta);

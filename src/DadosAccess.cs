@@ -46,7 +46,7 @@ namespace Nota_Fiscal_Eletronica
             {
                 // A failed query shows the message and returns an empty data set with no tables,
                 // so callers indexing Tables[0] get an exception.
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
                 DataSet new_MeuDS = new DataSet();
                 return new_MeuDS;
             }

@@ -24,8 +24,8 @@ namespace Nota_Fiscal_Eletronica
             {             
                 // An earlier envelope for the same key and batch is deleted so the output always
                 // reflects the current note.
-                if (File.Exists(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml") == true)
-                    File.Delete(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml");
+                if (File.Exists(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml") == true)
+                    File.Delete(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml");
 
                 // NrLote is concatenated unescaped into the markup, so it must hold only
                 // characters valid as element text, or LoadXml throws. indSinc 0 requests
@@ -48,7 +48,7 @@ namespace Nota_Fiscal_Eletronica
 
                 // The folder NFe\NrLote under the startup path must already exist; CreateText does
                 // not create it.
-                using (StreamWriter sw = File.CreateText(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml"))
+                using (StreamWriter sw = File.CreateText(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml"))
                 {
                     try
                     {
@@ -66,7 +66,7 @@ namespace Nota_Fiscal_Eletronica
                     }
                 }
 
-                return Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml";
+                return Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot.xml";
             }
             else
                 return "NotFound";
@@ -82,8 +82,8 @@ namespace Nota_Fiscal_Eletronica
 
             if (File.Exists(ArqCCe) == true)
             {
-                if (File.Exists(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml") == true)
-                    File.Delete(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml");
+                if (File.Exists(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml") == true)
+                    File.Delete(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml");
 
                 xLote.LoadXml(@"<?xml version=""1.0"" encoding=""UTF-8""?>
                      <envEvento xmlns=""http://www.portalfiscal.inf.br/nfe"" versao=""1.00""><idLote>" + NrLote + "</idLote></envEvento>");
@@ -98,7 +98,7 @@ namespace Nota_Fiscal_Eletronica
                 // ignored.
                 nodeLote.Item(0).AppendChild(xLote.ImportNode(nodeEve.Item(0), true));
 
-                using (StreamWriter sw = File.CreateText(Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml"))
+                using (StreamWriter sw = File.CreateText(Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml"))
                 {
                     try
                     {
@@ -116,7 +116,7 @@ namespace Nota_Fiscal_Eletronica
                     }
                 }
 
-                return Application.StartupPath.ToString() + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml";
+                return Application.StartupPath + @"\NFe\" + NrLote + @"\" + nChave + @"-env-lot-cce.xml";
             }
             else
                 return "NotFound";

@@ -616,7 +616,7 @@ namespace Nota_Fiscal_Eletronica
                 // Verifica a data de expiração do certificado
                 DateTime lVencimento = DateTime.Now;
                 DateTime hoje = DateTime.Now;
-                DateTime.TryParse(oCertificado.GetExpirationDateString().ToString(), out lVencimento);
+                DateTime.TryParse(oCertificado.GetExpirationDateString(), out lVencimento);
                 if (lVencimento > hoje)
                 {
                     hoje = hoje.AddDays(30);
@@ -641,7 +641,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Load " + ex.Message.ToString());
+                MessageBox.Show("Load " + ex.Message);
             }
 
             try
@@ -663,7 +663,7 @@ namespace Nota_Fiscal_Eletronica
         {
             DadosAccess pAccessDados = new DadosAccess();
             string nMunicipio = "";
-            pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+            pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
             // Obtem codigo UF
 
             try
@@ -673,7 +673,7 @@ namespace Nota_Fiscal_Eletronica
                 iEstado = 35;
                 iAmbiente = 2; // HOMOLOGACAO!
                 sEstado = "SP-Teste";
-                int.TryParse(nMunicipio.Substring(0, 2).ToString(), out iEstado);
+                int.TryParse(nMunicipio.Substring(0, 2), out iEstado);
                 switch (iEstado)
                 {
                     case 11:
@@ -949,7 +949,7 @@ namespace Nota_Fiscal_Eletronica
                 listNota.AllowUserToDeleteRows = false;
                 listNota.ReadOnly = true;
                 DadosAccess pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
 
                 if (tirarAutorizada)
                 {
@@ -1025,7 +1025,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Lista " + ex.Message.ToString());
+                MessageBox.Show("Lista " + ex.Message);
             }
 
             NFpendente = Nenviadas + Nconsultas;
@@ -1139,7 +1139,7 @@ namespace Nota_Fiscal_Eletronica
                             pAssinado = Convert.ToString(listNota.Rows[Selecao.Index].Cells[5].Value);
                             rTransmite = "";
                             Mensagem.Publicar(" ");
-                            Mensagem.Publicar("Enviando NFe n. " + pNota.ToString());
+                            Mensagem.Publicar("Enviando NFe n. " + pNota);
                             try
                             {
                                 rTransmite = Enviar(pChave, pNota, pAssinado);
@@ -1189,11 +1189,11 @@ namespace Nota_Fiscal_Eletronica
             {
                 // Preparando nomes de arquivos..
                 arqAssinado = "";
-                arqAssinado = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nChave + "-ass-nfe.xml";
+                arqAssinado = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-ass-nfe.xml";
                 arqLote = "";
-                arqLote = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nChave + "-cab-env-lot.xml";
+                arqLote = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-cab-env-lot.xml";
                 arqRetorno = "";
-                arqRetorno = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nChave + "-rec.xml";
+                arqRetorno = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-rec.xml";
 
                 // Verifica se existe o arquivo XML da NFe!
                 if (!System.IO.File.Exists(arqXMLoriginal))
@@ -1236,7 +1236,7 @@ namespace Nota_Fiscal_Eletronica
                 txtWriter.Close();
 
                 DadosAccess pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                 pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFe_stAssinado = true WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                 sAtualiza = "";
                 sAtualiza = pAccessDados.Exec_SQL();
@@ -1278,27 +1278,27 @@ namespace Nota_Fiscal_Eletronica
                         XmlNodeList xNodeIde = xDoc.GetElementsByTagName("ide");
                         if (xNodeIde.Count > 0)
                         {
-                            tpAmb = xNodeIde[0]["tpAmb"].InnerText.ToString();
-                            dhEmi = xNodeIde[0]["dhEmi"].InnerText.ToString();
+                            tpAmb = xNodeIde[0]["tpAmb"].InnerText;
+                            dhEmi = xNodeIde[0]["dhEmi"].InnerText;
                         }
 
                         XmlNodeList xNodeDest = xDoc.GetElementsByTagName("dest");
                         if (xNodeDest.Count > 0)
                         {
-                            cDest = xNodeDest[0].FirstChild.InnerText.ToString();
+                            cDest = xNodeDest[0].FirstChild.InnerText;
                         }
 
                         XmlNodeList xNodetot = xDoc.GetElementsByTagName("ICMSTot");
                         if (xNodetot.Count > 0)
                         {
-                            vNF = xNodetot[0]["vNF"].InnerText.ToString();
-                            vICMS = xNodetot[0]["vICMS"].InnerText.ToString();
+                            vNF = xNodetot[0]["vNF"].InnerText;
+                            vICMS = xNodetot[0]["vICMS"].InnerText;
                         }
 
                         XmlNodeList xNodedigVal = xDoc.GetElementsByTagName("Reference");
                         if (xNodedigVal.Count > 0)
                         {
-                            digVal = xNodedigVal[0]["DigestValue"].InnerText.ToString();
+                            digVal = xNodedigVal[0]["DigestValue"].InnerText;
                         }
 
                         // --------------------------
@@ -1355,7 +1355,7 @@ namespace Nota_Fiscal_Eletronica
 
                             nQRCode = gerarQRCode(nNota, nChave, strDATASEFAZ);
                             DadosAccess pQRAccess = new DadosAccess();
-                            pQRAccess.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                            pQRAccess.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                             pQRAccess.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFC_QRcode='" + nQRCode + "', ConteudoQrCode='" + strDATASEFAZ + "' WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                             sAtualiza = pQRAccess.Exec_SQL();
                             if (sAtualiza != "OK")
@@ -1384,13 +1384,13 @@ namespace Nota_Fiscal_Eletronica
 
                 // Valida pelo XSD
                 Validacao VerificaXSD = new Validacao();
-                string strValidacao = VerificaXSD.validaXML(arqAssinado, Application.StartupPath.ToString() + "\\xsd3\\nfe_v3.10.xsd");
+                string strValidacao = VerificaXSD.validaXML(arqAssinado, Application.StartupPath + "\\xsd3\\nfe_v3.10.xsd");
                 if (strValidacao != string.Empty) { sResultado = sResultado + strValidacao + Environment.NewLine; return sResultado; }
                 if (strValidacao == "NotFound") { sResultado = sResultado + "Arquivo não encontrado!" + Environment.NewLine; return sResultado; }
 
                 // Marca como validado!
                 pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                 pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFe_stValidado = true WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                 sAtualiza = "";
                 sAtualiza = pAccessDados.Exec_SQL();
@@ -1415,7 +1415,7 @@ namespace Nota_Fiscal_Eletronica
 
                 // Valida lote...
                 Validacao VerificaXSDlote = new Validacao();
-                string strValidacaoLote = VerificaXSDlote.validaXML(arqLote, Application.StartupPath.ToString() + "\\xsd3\\enviNFe_v3.10.xsd");
+                string strValidacaoLote = VerificaXSDlote.validaXML(arqLote, Application.StartupPath + "\\xsd3\\enviNFe_v3.10.xsd");
                 if (strValidacaoLote != string.Empty) { sResultado = sResultado + strValidacaoLote + Environment.NewLine; return sResultado; }
                 if (strValidacaoLote == "NotFound") { sResultado = sResultado + "Arquivo não encontrado!" + Environment.NewLine; return sResultado; }
 
@@ -1469,13 +1469,13 @@ namespace Nota_Fiscal_Eletronica
                     return sResultado;
                 }
 
-                sResultado = sResultado + (Convert.ToString(pEnvio.cStat) + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec?.nRec + Environment.NewLine + Environment.NewLine;
+                sResultado = sResultado + (pEnvio.cStat + " " + pEnvio.xMotivo) + Environment.NewLine + "Entregue com o recibo n. " + pEnvio.infRec?.nRec + Environment.NewLine + Environment.NewLine;
 
                 if (pEnvio.cStat == "103")
                 {
                     // recibo entregue...
                     pAccessDados = new DadosAccess();
-                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                     pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFe_AssinadoXML = '" + pEnvio.infRec.nRec + "', NFe_stEnviado = true, CHK_BLOQUEADO = true, NFe_stTentoConsultar = false WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                     sAtualiza = "";
                     sAtualiza = pAccessDados.Exec_SQL();
@@ -1739,7 +1739,7 @@ namespace Nota_Fiscal_Eletronica
                             pRecibo = "";
                             pRecibo = Convert.ToString(listNota.Rows[Selecao.Index].Cells[6].Value);
                             Mensagem.Publicar(" ");
-                            Mensagem.Publicar("Consulta NFe n. " + pNota.ToString());
+                            Mensagem.Publicar("Consulta NFe n. " + pNota);
                             rConsulta = "";
 
                             try
@@ -1789,7 +1789,7 @@ namespace Nota_Fiscal_Eletronica
                 // Prepara pedido!
                 string pArqPedido = "";
                 pArqPedido = "";
-                pArqPedido = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nChave + "-ped-rec.xml";
+                pArqPedido = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-ped-rec.xml";
                 if (System.IO.File.Exists(pArqPedido)) { System.IO.File.Delete(pArqPedido); }
                 // cria o pedido de consulta
                 string ped = "";
@@ -1839,7 +1839,7 @@ namespace Nota_Fiscal_Eletronica
                 // carrega resultados...
                 string arqLoteRetorno = "";
                 arqLoteRetorno = "";
-                arqLoteRetorno = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nChave + "-pro-rec.xml";
+                arqLoteRetorno = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-pro-rec.xml";
                 if (System.IO.File.Exists(arqLoteRetorno))
                 {
                     System.IO.File.Delete(arqLoteRetorno);
@@ -1872,7 +1872,7 @@ namespace Nota_Fiscal_Eletronica
                     try
                     {
                         DadosAccess pAccessDados = new DadosAccess();
-                        pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                        pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                         pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFe_stTentoConsultar = true, CHK_BLOQUEADO = true WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                         sAtualiza = pAccessDados.Exec_SQL();
                     }
@@ -1883,7 +1883,7 @@ namespace Nota_Fiscal_Eletronica
                         // Autorizado
                         // Marca NFe como transmitida!
                         DadosAccess pAccessDados = new DadosAccess();
-                        pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                        pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                         pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET NFe_Protocolo = '" + pRetorno.protNFe[0].infProt.nProt + "', NFe_stAutorizado = true, NFe_dhRecibo = '" + pRetorno.protNFe[0].infProt.dhRecbto + "', NFe_DigVal = '" + pRetorno.protNFe[0].infProt.digVal + "', CHK_BLOQUEADO = true WHERE (Faturamento_NotaFiscal.Código = " + nNota + ");";
                         sAtualiza = pAccessDados.Exec_SQL();
                         if (sAtualiza != "OK")
@@ -1892,7 +1892,7 @@ namespace Nota_Fiscal_Eletronica
                         }
                         else
                         {
-                            sResultado = sResultado + "AUTORIZADO! Protocolo: " + pRetorno.protNFe[0].infProt.nProt.ToString() + Environment.NewLine + Environment.NewLine;
+                            sResultado = sResultado + "AUTORIZADO! Protocolo: " + pRetorno.protNFe[0].infProt.nProt + Environment.NewLine + Environment.NewLine;
                         }
                     }
                     else
@@ -1910,7 +1910,7 @@ namespace Nota_Fiscal_Eletronica
                 }
                 else
                 {
-                    sResultado = sResultado + (Convert.ToString(pRetorno.cStat) + " " + pRetorno.xMotivo) + Environment.NewLine;
+                    sResultado = sResultado + (pRetorno.cStat + " " + pRetorno.xMotivo) + Environment.NewLine;
                 }
             }
             catch (Exception ex)
@@ -1944,8 +1944,8 @@ namespace Nota_Fiscal_Eletronica
             // Salva o pedido
             try
             {
-                if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml")) System.IO.File.Delete(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml");
-                System.IO.StreamWriter SW = System.IO.File.CreateText(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml");
+                if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\statusPedido.xml")) System.IO.File.Delete(Application.StartupPath + "\\NFe\\statusPedido.xml");
+                System.IO.StreamWriter SW = System.IO.File.CreateText(Application.StartupPath + "\\NFe\\statusPedido.xml");
                 try
                 {
                     SW.Write(pStatusXML);
@@ -1961,14 +1961,14 @@ namespace Nota_Fiscal_Eletronica
             pRetorno = Servidor.Status(pStatusXML);
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12 | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls;
             // Salva o retorno
-            if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\status.xml")) System.IO.File.Delete(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+            if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\status.xml")) System.IO.File.Delete(Application.StartupPath + "\\NFe\\status.xml");
             if (pRetorno == "") //verifica retorno vazio
             {
                 MessageBox.Show("Não foi possivel obter o retorno, verifique se está conectado a Internet!");
                 pStatus.ShowDialog();
                 return;
             }
-            System.IO.StreamWriter SW2 = System.IO.File.CreateText(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+            System.IO.StreamWriter SW2 = System.IO.File.CreateText(Application.StartupPath + "\\NFe\\status.xml");
             try
             {
                 SW2.Write(pRetorno);
@@ -1977,9 +1977,9 @@ namespace Nota_Fiscal_Eletronica
             SW2.Close();
 
             TRetConsStatServ pTRet = new TRetConsStatServ();
-            if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\status.xml"))
+            if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\status.xml"))
             {
-                pTRet = TRetConsStatServ.Load(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+                pTRet = TRetConsStatServ.Load(Application.StartupPath + "\\NFe\\status.xml");
             }
             else
             {
@@ -2004,7 +2004,7 @@ namespace Nota_Fiscal_Eletronica
             }
             else
             {
-                MessageBox.Show(Convert.ToString(pTRet.cStat) + " " + pTRet.xMotivo);
+                MessageBox.Show(pTRet.cStat + " " + pTRet.xMotivo);
             }
 
             pStatus.ShowDialog();
@@ -2027,8 +2027,8 @@ namespace Nota_Fiscal_Eletronica
                 // Salva o pedido
                 try
                 {
-                    if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml")) System.IO.File.Delete(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml");
-                    System.IO.StreamWriter SW = System.IO.File.CreateText(Application.StartupPath.ToString() + "\\NFe\\statusPedido.xml");
+                    if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\statusPedido.xml")) System.IO.File.Delete(Application.StartupPath + "\\NFe\\statusPedido.xml");
+                    System.IO.StreamWriter SW = System.IO.File.CreateText(Application.StartupPath + "\\NFe\\statusPedido.xml");
                     try
                     {
                         SW.Write(pStatusXML);
@@ -2047,14 +2047,14 @@ namespace Nota_Fiscal_Eletronica
                 //
                 // Salva o retorno
                 //
-                if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\status.xml")) System.IO.File.Delete(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+                if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\status.xml")) System.IO.File.Delete(Application.StartupPath + "\\NFe\\status.xml");
 
                 if (pRetorno == "") //verifica retorno vazio
                 {
                     return false;
                 }
 
-                System.IO.StreamWriter SW2 = System.IO.File.CreateText(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+                System.IO.StreamWriter SW2 = System.IO.File.CreateText(Application.StartupPath + "\\NFe\\status.xml");
                 try
                 {
                     SW2.Write(pRetorno);
@@ -2063,9 +2063,9 @@ namespace Nota_Fiscal_Eletronica
                 SW2.Close();
 
                 TRetConsStatServ pTRet = new TRetConsStatServ();
-                if (System.IO.File.Exists(Application.StartupPath.ToString() + "\\NFe\\status.xml"))
+                if (System.IO.File.Exists(Application.StartupPath + "\\NFe\\status.xml"))
                 {
-                    pTRet = TRetConsStatServ.Load(Application.StartupPath.ToString() + "\\NFe\\status.xml");
+                    pTRet = TRetConsStatServ.Load(Application.StartupPath + "\\NFe\\status.xml");
                 }
 
                 if (pTRet.cStat == "107")
@@ -2168,7 +2168,7 @@ namespace Nota_Fiscal_Eletronica
             {
                 // Seta envio de e-mail como FALSO para apagar todos do banco de dados!
                 DadosAccess pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                 pAccessDados.strSelecao = "UPDATE Faturamento_NotaFiscal SET Faturamento_NotaFiscal.chkEmitir = False;";
                 pAccessDados.Exec_SQL();
 
@@ -2361,7 +2361,7 @@ namespace Nota_Fiscal_Eletronica
 
                 // Servidor SMTP
                 pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                 pAccessDados.strSelecao = "SELECT CD_CONFIG_DEFINE.RESULTADO FROM CD_CONFIG_DEFINE WHERE (((CD_CONFIG_DEFINE.CAMPO)=17)) ORDER BY CD_CONFIG_DEFINE.RESULTADO;";
                 pServidor = pAccessDados.Exec_MAX_String();
 
@@ -2418,7 +2418,7 @@ namespace Nota_Fiscal_Eletronica
                 {
                     // Razão social
                     pAccessDados = new DadosAccess();
-                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                     pAccessDados.strSelecao = "SELECT Cd_Empresa.RazaoSocial FROM Cd_Empresa;";
                     pRazao = pAccessDados.Exec_MAX_String();
 
@@ -2452,7 +2452,7 @@ namespace Nota_Fiscal_Eletronica
                     //************************************
 
                     pAccessDados = new DadosAccess();
-                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                    pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                     pAccessDados.strSelecao = "SELECT Cad_Cliente.EMAIL FROM Cad_Cliente INNER JOIN Faturamento_NotaFiscal ON Cad_Cliente.Código = Faturamento_NotaFiscal.Cliente WHERE (((Faturamento_NotaFiscal.Código)=" + pNota + "));";
                     string pEmailDestinoBase = "";
                     pEmailDestinoBase = pAccessDados.Exec_MAX_String();
@@ -2636,7 +2636,7 @@ namespace Nota_Fiscal_Eletronica
         {
             string exportarDIR = "";
             Diretorio.ShowDialog();
-            exportarDIR = Diretorio.SelectedPath.ToString();
+            exportarDIR = Diretorio.SelectedPath;
 
             if (!System.IO.Directory.Exists(exportarDIR))
             {
@@ -2660,19 +2660,19 @@ namespace Nota_Fiscal_Eletronica
                     pNota = Convert.ToString(listNota.Rows[Selecao.Index].Cells[0].Value);
 
                     string Lote;
-                    Lote = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-ass-nfe.xml";
+                    Lote = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-ass-nfe.xml";
 
                     string loteRet;
-                    loteRet = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-pro-rec.xml";
+                    loteRet = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-pro-rec.xml";
 
                     bool possuiCancelamento = false;
                     possuiCancelamento = Convert.ToBoolean(listNota.Rows[Selecao.Index].Cells[15].Value);
 
                     string pCanAssinado = "";
-                    pCanAssinado = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-ass-can.xml";
+                    pCanAssinado = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-ass-can.xml";
 
                     string loteCanc;
-                    loteCanc = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-can.xml";
+                    loteCanc = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-can.xml";
 
                     try
                     {
@@ -2724,7 +2724,7 @@ namespace Nota_Fiscal_Eletronica
                     try
                     {
                         DadosAccess pEventoAccess = new DadosAccess();
-                        pEventoAccess.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                        pEventoAccess.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                         pEventoAccess.strSelecao = "SELECT ID, arqCC, arqPermissao, TIPO_EVENTO, SEQUENCIA FROM FATURAMENTO_EVENTO WHERE (((CHAVE_NFE)='" + pChave + "') AND ((AUTORIZADO)=True));";
                         DataTable pEventoDataTable = pEventoAccess.Get_DS().Tables[0];
                         foreach (DataRow EvRow in pEventoDataTable.Rows)
@@ -2855,22 +2855,22 @@ namespace Nota_Fiscal_Eletronica
                 Id_Inutilizacao += pNFInicial.ToString().PadLeft(9, '0');
                 Id_Inutilizacao += pNFFinal.ToString().PadLeft(9, '0');
 
-                if (!System.IO.Directory.Exists(Application.StartupPath.ToString() + "\\NFe\\" + pNFInicial.ToString()))
+                if (!System.IO.Directory.Exists(Application.StartupPath + "\\NFe\\" + pNFInicial.ToString()))
                 {
-                    System.IO.Directory.CreateDirectory(Application.StartupPath.ToString() + "\\NFe\\" + pNFInicial.ToString());
+                    System.IO.Directory.CreateDirectory(Application.StartupPath + "\\NFe\\" + pNFInicial.ToString());
                 }
 
                 // NomeArq-ped-ina.xml
                 string ArqPedido = "";
-                ArqPedido = Application.StartupPath.ToString() + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ped-ina.xml";
+                ArqPedido = Application.StartupPath + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ped-ina.xml";
 
                 // NomeArq-ass-ina.xml
                 string ArqAssina = "";
-                ArqAssina = Application.StartupPath.ToString() + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ass-ina.xml";
+                ArqAssina = Application.StartupPath + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ass-ina.xml";
 
                 // NomeArq-ina.xml
                 string ArqInutilizacao = "";
-                ArqInutilizacao = Application.StartupPath.ToString() + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ina.xml";
+                ArqInutilizacao = Application.StartupPath + "\\NFe\\" + pNFInicial.ToString() + "\\" + Id_Inutilizacao + "-ina.xml";
 
                 string XmlPedido = string.Empty;
                 XmlPedido = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?>"
@@ -2939,7 +2939,7 @@ namespace Nota_Fiscal_Eletronica
                 }
 
                 Validacao pValidacao = new Validacao();
-                string strValidacao = pValidacao.validaXML(ArqAssina, Application.StartupPath.ToString() + "\\xsd3\\inutNFe_v3.10.xsd");
+                string strValidacao = pValidacao.validaXML(ArqAssina, Application.StartupPath + "\\xsd3\\inutNFe_v3.10.xsd");
                 if (strValidacao != string.Empty)
                 {
                     MessageBox.Show(strValidacao);
@@ -2998,7 +2998,7 @@ namespace Nota_Fiscal_Eletronica
                 {
                     // Inutilizacao ok
                     DadosAccess pAccessInut = new DadosAccess();
-                    pAccessInut.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                    pAccessInut.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
                     pAccessInut.strSelecao = "INSERT INTO Faturamento_NotaFiscal_Inutilizada ( Modelo, Serie, NumeroInicial, NumeroFinal, Protocolo, DtHora ) VALUES ('" + infInut[7].ToString() + "', '" + infInut[8].ToString() + "', '" + infInut[9].ToString() + "', '" + infInut[10].ToString() + "', '" + infInut[12].ToString() + "', '" + infInut[11].ToString() + "')";
                     string Inutilizada = "";
                     Inutilizada = pAccessInut.Exec_SQL();
@@ -3095,24 +3095,24 @@ namespace Nota_Fiscal_Eletronica
 
                 string destino = "";
                 string Lote;
-                Lote = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-ass-nfe.xml";
+                Lote = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-ass-nfe.xml";
 
                 string loteRet;
-                loteRet = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-pro-rec.xml";
+                loteRet = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-pro-rec.xml";
 
                 bool possuiCancelamento = false;
                 possuiCancelamento = Convert.ToBoolean(listNota.Rows[Reg].Cells[15].Value);
 
                 string pCanAssinado = "";
-                pCanAssinado = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-ass-can.xml";
+                pCanAssinado = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-ass-can.xml";
 
                 string loteCanc;
-                loteCanc = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\" + pChave + "-can.xml";
+                loteCanc = Application.StartupPath + "\\NFe\\" + pNota + "\\" + pChave + "-can.xml";
 
-                destino = Application.StartupPath.ToString() + "\\NFe\\" + pNota + "\\";
+                destino = Application.StartupPath + "\\NFe\\" + pNota + "\\";
 
                 string destino_final;
-                destino_final = Application.StartupPath.ToString();
+                destino_final = Application.StartupPath;
 
                 try
                 {
@@ -3287,7 +3287,7 @@ namespace Nota_Fiscal_Eletronica
                 Lista(true);
 
                 DadosAccess pAccessDados = new DadosAccess();
-                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+                pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
 
                 foreach (DataGridViewRow Selecao in listNota.Rows)
                 {
@@ -3295,13 +3295,13 @@ namespace Nota_Fiscal_Eletronica
                     {
                         // pega dados do banco para enviar
                         sAssNota = "";
-                        sAssNota = Convert.ToString("" + listNota.Rows[Selecao.Index].Cells[5].Value);
+                        sAssNota = Convert.ToString(listNota.Rows[Selecao.Index].Cells[5].Value);
                         sChave = "";
-                        sChave = Convert.ToString("" + listNota.Rows[Selecao.Index].Cells[4].Value);
+                        sChave = Convert.ToString(listNota.Rows[Selecao.Index].Cells[4].Value);
                         sNota = "";
-                        sNota = Convert.ToString("" + listNota.Rows[Selecao.Index].Cells[0].Value);
+                        sNota = Convert.ToString(listNota.Rows[Selecao.Index].Cells[0].Value);
                         sRecibo = "";
-                        sRecibo = Convert.ToString("" + listNota.Rows[Selecao.Index].Cells[6].Value);
+                        sRecibo = Convert.ToString(listNota.Rows[Selecao.Index].Cells[6].Value);
 
                         // Verifica se a linha selecionada esta em condições de ser enviada...
                         StatusNFe pStatus;
@@ -3398,14 +3398,14 @@ namespace Nota_Fiscal_Eletronica
         public string gerarQRCode(string nNota, string nChave, string DadosQrCode)
         {
             string caminho = "";
-            caminho = Application.StartupPath.ToString() + "\\NFe\\" + nNota + "\\" + nNota + ".jpg";
+            caminho = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nNota + ".jpg";
             ThoughtWorks.QRCode.Codec.QRCodeEncoder encoder = new ThoughtWorks.QRCode.Codec.QRCodeEncoder();
 
             encoder.QRCodeEncodeMode = ThoughtWorks.QRCode.Codec.QRCodeEncoder.ENCODE_MODE.BYTE;
 
             try
             {
-                int scale = Convert.ToInt16("2");
+                int scale = 2;
                 encoder.QRCodeScale = scale;
             }
             catch (Exception)
@@ -3413,7 +3413,7 @@ namespace Nota_Fiscal_Eletronica
             }
             try
             {
-                int version = Convert.ToInt16("15");
+                int version = 15;
                 encoder.QRCodeVersion = version;
             }
             catch (Exception)

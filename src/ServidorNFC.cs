@@ -327,7 +327,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                throw new Exception( "Erro na recepção da NFCe: " + ex.Message.ToString());
+                throw new Exception( "Erro na recepção da NFCe: " + ex.Message);
             }
             return sRetorno;
         }
@@ -508,7 +508,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Erro na consulta de Status: " + ex.Message.ToString());
+                MessageBox.Show("Erro na consulta de Status: " + ex.Message);
             }
             return sRetorno;
         }
@@ -558,7 +558,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Erro na consulta da NFe: " + ex.Message.ToString());
+                MessageBox.Show("Erro na consulta da NFe: " + ex.Message);
             }
             return sRetorno;
         }
@@ -729,7 +729,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Erro na inutilização da NFe: " + ex.Message.ToString());
+                MessageBox.Show("Erro na inutilização da NFe: " + ex.Message);
             }
             return sRetorno;
         }
@@ -906,7 +906,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception ex)
             {
-                throw new Exception( "Erro na retorno da NFCe: " + ex.Message.ToString());
+                throw new Exception( "Erro na retorno da NFCe: " + ex.Message);
             }
             return sRetorno;
         }
@@ -1076,7 +1076,7 @@ namespace Nota_Fiscal_Eletronica
             {
                 // This message text is the same one used by Inutiliza, so an event failure reads
                 // as a voiding failure.
-                MessageBox.Show("Erro na inutilização da NFe: " + ex.Message.ToString());
+                MessageBox.Show("Erro na inutilização da NFe: " + ex.Message);
             }
             return sRetorno;
         }

@@ -641,7 +641,7 @@ namespace Nota_Fiscal_Eletronica
             {
                 // An error here shows a box and then the method returns an empty string, the same
                 // value as when no block matched.
-                MessageBox.Show("Erro na recepção da NFe: " + e.Message.ToString());
+                MessageBox.Show("Erro na recepção da NFe: " + e.Message);
             }
 
             return Retorno;
@@ -999,7 +999,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception e)
             {
-                MessageBox.Show("Erro na consulta de Status: " + e.Message.ToString());
+                MessageBox.Show("Erro na consulta de Status: " + e.Message);
             }
 
             return Retorno;
@@ -1061,7 +1061,7 @@ namespace Nota_Fiscal_Eletronica
             catch (Exception e)
             {
                 // As in the other methods, the error is shown and an empty string is returned.
-                MessageBox.Show("Erro na consulta da NFe: " + e.Message.ToString());
+                MessageBox.Show("Erro na consulta da NFe: " + e.Message);
             }
             
             return Retorno;
@@ -1379,7 +1379,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception e)
             {
-                MessageBox.Show("Erro na inutilização da NFe: " + e.Message.ToString());
+                MessageBox.Show("Erro na inutilização da NFe: " + e.Message);
             }
 
             return Retorno;
@@ -1731,7 +1731,7 @@ namespace Nota_Fiscal_Eletronica
             }
             catch (Exception e)
             {
-                MessageBox.Show("Erro no retorno da NFe: " + e.Message.ToString());
+                MessageBox.Show("Erro no retorno da NFe: " + e.Message);
             }
 
             return Retorno;
@@ -2048,7 +2048,7 @@ namespace Nota_Fiscal_Eletronica
             catch (Exception e)
             {
                 // As in the other methods, the error is shown and an empty string is returned.
-                MessageBox.Show("Erro na inutilização da NFe: " + e.Message.ToString());
+                MessageBox.Show("Erro na inutilização da NFe: " + e.Message);
             }
 
             return Retorno;

@@ -57,7 +57,7 @@ namespace Nota_Fiscal_Eletronica
         public void CarregaDanfe(string nota)
         {
             DadosAccess pAccessDados = new DadosAccess();
-            pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath.ToString() + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
+            pAccessDados.strConexao = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + Application.StartupPath + "\\siem.mdb';Persist Security Info=True;Jet OLEDB:Database Password=DB_PASSWORD";
             pAccessDados.strSelecao = "SELECT Código, NFe_Chave, NFe_Protocolo, NFe_dhRecibo, NFC_QRcode, Cancelado FROM Faturamento_NotaFiscal WHERE " + (nota.Length > 0 ? "Código = ?" : "chkEmitir = true") + " ORDER BY Código";
             pAccessDados.Parametros = nota.Length > 0 ? new object[] { nota } : new object[0];
 
@@ -66,7 +66,7 @@ namespace Nota_Fiscal_Eletronica
                 string pCodigo = pNota["Código"].ToString();
                 string pChave = pNota["NFe_Chave"].ToString();
                 XmlDocument pDoc = new XmlDocument();
-                pDoc.Load(Application.StartupPath.ToString() + "\\NFe\\" + pCodigo + "\\" + pChave + "-ass-nfe.xml");
+                pDoc.Load(Application.StartupPath + "\\NFe\\" + pCodigo + "\\" + pChave + "-ass-nfe.xml");
 
                 List<string> pLinhas = new List<string>();
                 pLinhas.Add(pCodigo.StartsWith("65") ? "DANFE NFC-e - Documento Auxiliar da Nota Fiscal de Consumidor Eletrônica" : "DANFE - Documento Auxiliar da Nota Fiscal Eletrônica");
