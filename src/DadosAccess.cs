@@ -47,8 +47,7 @@ namespace Nota_Fiscal_Eletronica
                 // A failed query shows the message and returns an empty data set with no tables,
                 // so callers indexing Tables[0] get an exception.
                 MessageBox.Show(e.Message);
-                DataSet new_MeuDS = new DataSet();
-                return new_MeuDS;
+                return new DataSet();
             }
         }
 
@@ -57,9 +56,8 @@ namespace Nota_Fiscal_Eletronica
             try {
                 // Any failure, including a data set with no tables or an invalid filter or sort
                 // expression, shows the message and returns null.
-                DataView New_Meu_DV = new DataView(Get_DS().Tables[0],
+                return new DataView(Get_DS().Tables[0],
                     filtro, ordem, DataViewRowState.CurrentRows);
-                return New_Meu_DV;
             }
             catch (Exception e) {
                 MessageBox.Show(e.Message);
@@ -214,15 +212,13 @@ namespace Nota_Fiscal_Eletronica
                 }
                 if (Conexao.State == ConnectionState.Open)
                 {
-                    object scalar = new object();
-                    scalar = "";
-                    scalar = Comando.ExecuteScalar();
+                    object scalar = Comando.ExecuteScalar();
                     Conexao.Close();
                     if (scalar != null)
                     {
                         // Parsing uses the current culture, so the decimal separator follows the
                         // machine's regional settings; a failed parse leaves 0.
-                        bool bPassou = double.TryParse(scalar.ToString(), out resultado);
+                        double.TryParse(scalar.ToString(), out resultado);
                     }
                 }
                 return resultado;

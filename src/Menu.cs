@@ -979,8 +979,7 @@ namespace Nota_Fiscal_Eletronica
                     }
                 }
 
-                DataSet pDataSet = new DataSet();
-                pDataSet = pAccessDados.Get_DS();
+                DataSet pDataSet = pAccessDados.Get_DS();
 
                 listNota.DataSource = pDataSet.Tables[0];
 
@@ -1788,7 +1787,6 @@ namespace Nota_Fiscal_Eletronica
             {
                 // Prepara pedido!
                 string pArqPedido = "";
-                pArqPedido = "";
                 pArqPedido = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-ped-rec.xml";
                 if (System.IO.File.Exists(pArqPedido)) { System.IO.File.Delete(pArqPedido); }
                 // cria o pedido de consulta
@@ -1838,7 +1836,6 @@ namespace Nota_Fiscal_Eletronica
 
                 // carrega resultados...
                 string arqLoteRetorno = "";
-                arqLoteRetorno = "";
                 arqLoteRetorno = Application.StartupPath + "\\NFe\\" + nNota + "\\" + nChave + "-pro-rec.xml";
                 if (System.IO.File.Exists(arqLoteRetorno))
                 {
@@ -2492,13 +2489,11 @@ namespace Nota_Fiscal_Eletronica
                         pEmail.From = remetente;
 
                         // Destinatario(s)
-                        string pEmailDestinoS = "";
-                        pEmailDestinoS = pEmailDestinoBase;
                         string[] destinatarios;
                         System.Net.Mail.MailAddress[] pEmailMailAddress;
                         char[] delimitador = new char[] { ';' };
                         // Divide a String Original em Cada email 
-                        destinatarios = pEmailDestinoS.Split(delimitador);
+                        destinatarios = pEmailDestinoBase.Split(delimitador);
                         // prepara conjunto..
                         pEmailMailAddress = new System.Net.Mail.MailAddress[destinatarios.LongLength];
                         for (int i = 0; i < destinatarios.LongLength; i++)
@@ -3004,8 +2999,7 @@ namespace Nota_Fiscal_Eletronica
                     Inutilizada = pAccessInut.Exec_SQL();
 
                     pAccessInut.strSelecao = "UPDATE Faturamento_NotaFiscal SET Cancelado = True WHERE (Faturamento_NotaFiscal.Código = " + pModelo.ToString().PadLeft(2, '0').Substring(0, 2) + pSerie.ToString().PadLeft(1, '0').Substring(0, 1) + pNFInicial.ToString().PadLeft(6, '0').Substring(0, 6) + ");";
-                    string Nenviar = "";
-                    Nenviar = pAccessInut.Exec_SQL();
+                    pAccessInut.Exec_SQL();
                     try
                     {
                         pAccessInut.strSelecao = "UPDATE Faturamento_NotaFiscal_movimento INNER JOIN Estoque_Movimento ON Faturamento_NotaFiscal_movimento.ESTOQUE = Estoque_Movimento.Movimento SET Estoque_Movimento.Quantidade = 0, Estoque_Movimento.Valor_Unitario = 0, Estoque_Movimento.Valor_Total = 0 WHERE (((Faturamento_NotaFiscal_movimento.NotaFiscal)=" + pModelo.ToString().PadLeft(2, '0').Substring(0, 2) + pSerie.ToString().PadLeft(1, '0').Substring(0, 1) + pNFInicial.ToString().PadLeft(6, '0').Substring(0, 6) + "))";

@@ -30,13 +30,11 @@ namespace Nota_Fiscal_Eletronica
         /// <summary>
         /// Fills a combo box with endpoint names. Tipo 2 gives the six test entries, and any other
         /// value gives the fourteen production entries. The method returns items.Count after
-        /// filling, for example 6 for Tipo 2 and 14 otherwise, not bResultado. If Clear or Add
-        /// throws, the exception is swallowed and the count reflects only what was added.
+        /// filling, for example 6 for Tipo 2 and 14 otherwise. If Clear or Add throws, the
+        /// exception is swallowed and the count reflects only what was added.
         /// </summary>
         public int PopulaItems(ComboBox.ObjectCollection items, int Tipo)
         {
-            int bResultado = 0;
-
             if (Tipo == 2)
             {
                 try
@@ -52,8 +50,6 @@ namespace Nota_Fiscal_Eletronica
                     items.Add("PR-Teste");
                     items.Add("PE-Teste");
                     items.Add("RS-Teste");
-
-                    bResultado++;
                 }
                 catch (Exception) { /* Erro */ }
             }
@@ -77,8 +73,6 @@ namespace Nota_Fiscal_Eletronica
                     items.Add("SCAN");
                     items.Add("SVAN");
                     items.Add("SVRS");
-
-                    bResultado++;
                 }
                 catch (Exception) { /* Erro */ }
             }
@@ -225,11 +219,7 @@ namespace Nota_Fiscal_Eletronica
         /// </summary>
         public string RetornaServ()
         {
-            string Serv;
-
-            Serv = Servidor.ToString();
-
-            return Serv;
+            return Servidor.ToString();
         }
 
         /// <summary>
