@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Xml;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates; 
@@ -163,9 +164,9 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfce.autorizacao.NfeAutorizacao ws = new br.gov.sp.fazenda.nfce.autorizacao.NfeAutorizacao();
-                    // A Timeout of -1 means the call waits indefinitely, so a server that never
-                    // answers blocks the calling UI thread.
-                    ws.Timeout = -1;
+                    // The call waits indefinitely, so a server that never answers blocks the
+                    // calling UI thread.
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -183,7 +184,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfce.homologacao.autorizacao.NfeAutorizacao ws = new br.gov.sp.fazenda.nfce.homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -196,7 +197,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     br.gov.mt.sefaz.nfce.autorizacao.NfeAutorizacao ws = new br.gov.mt.sefaz.nfce.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -209,7 +210,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MTTeste)
                 {
                     br.gov.mt.sefaz.nfce.homologacao.autorizacao.NfeAutorizacao ws = new br.gov.mt.sefaz.nfce.homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -222,7 +223,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     br.gov.rs.sefazrs.nfce.autorizacao.NfeAutorizacao ws = new br.gov.rs.sefazrs.nfce.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -235,7 +236,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     br.gov.rs.sefazrs.nfce_homologacao.autorizacao.NfeAutorizacao ws = new br.gov.rs.sefazrs.nfce_homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -248,7 +249,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     br.gov.rs.svrs.nfce.autorizacao.NfeAutorizacao ws = new br.gov.rs.svrs.nfce.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -261,7 +262,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     br.gov.rs.svrs.nfce_homologacao.autorizacao.NfeAutorizacao ws = new br.gov.rs.svrs.nfce_homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -274,7 +275,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     br.gov.am.sefaz.nfce.autorizacao.NfeAutorizacao ws = new br.gov.am.sefaz.nfce.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -287,7 +288,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AMTeste)
                 {
                     br.gov.am.sefaz.homnfce.autorizacao.NfeAutorizacao ws = new br.gov.am.sefaz.homnfce.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.homnfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -303,7 +304,7 @@ namespace Nota_Fiscal_Eletronica
                     // retrieval, status and voiding methods are named without the "2" or "Lote"
                     // suffix that the other states use.
                     br.gov.pr.fazenda.nfce.autorizacao.NfeAutorizacao3 ws = new br.gov.pr.fazenda.nfce.autorizacao.NfeAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -316,7 +317,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     br.gov.pr.fazenda.nfce.homologacao.autorizacao.NfeAutorizacao3 ws = new br.gov.pr.fazenda.nfce.homologacao.autorizacao.NfeAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.autorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -350,7 +351,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfce.status.NfeStatusServico2 ws = new br.gov.sp.fazenda.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -363,7 +364,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfce.homologacao.status.NfeStatusServico2 ws = new br.gov.sp.fazenda.nfce.homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -376,7 +377,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     br.gov.mt.sefaz.nfce.status.NfeStatusServico2 ws = new br.gov.mt.sefaz.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -390,7 +391,7 @@ namespace Nota_Fiscal_Eletronica
                 {
                     // In test mode MT uses the same status client namespace as MT production.
                     br.gov.mt.sefaz.nfce.status.NfeStatusServico2 ws = new br.gov.mt.sefaz.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -403,7 +404,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     br.gov.rs.sefazrs.nfce.status.NfeStatusServico2 ws = new br.gov.rs.sefazrs.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -416,7 +417,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     br.gov.rs.sefazrs.nfce_homologacao.status.NfeStatusServico2 ws = new br.gov.rs.sefazrs.nfce_homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -429,7 +430,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     br.gov.rs.svrs.nfce.status.NfeStatusServico2 ws = new br.gov.rs.svrs.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -442,7 +443,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     br.gov.rs.svrs.nfce_homologacao.status.NfeStatusServico2 ws = new br.gov.rs.svrs.nfce_homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -455,7 +456,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     br.gov.am.sefaz.nfce.status.NfeStatusServico2 ws = new br.gov.am.sefaz.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -469,7 +470,7 @@ namespace Nota_Fiscal_Eletronica
                 {
                     // In test mode AM uses the same status client namespace as AM production.
                     br.gov.am.sefaz.nfce.status.NfeStatusServico2 ws = new br.gov.am.sefaz.nfce.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -482,7 +483,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     br.gov.pr.fazenda.nfce.status.NfeStatusServico3 ws = new br.gov.pr.fazenda.nfce.status.NfeStatusServico3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -497,7 +498,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     br.gov.pr.fazenda.nfce.homologacao.status.NfeStatusServico3 ws = new br.gov.pr.fazenda.nfce.homologacao.status.NfeStatusServico3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.status.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -531,7 +532,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfe.consulta.NfeConsulta2 ws = new br.gov.sp.fazenda.nfe.consulta.NfeConsulta2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfe.consulta.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -546,7 +547,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfe.homologacao.consulta.NfeConsulta2 ws = new br.gov.sp.fazenda.nfe.homologacao.consulta.NfeConsulta2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfe.homologacao.consulta.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -580,7 +581,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfce.inutiliza.NfeInutilizacao2 ws = new br.gov.sp.fazenda.nfce.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -593,7 +594,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfce.homologacao.inutiliza.NfeInutilizacao2 ws = new br.gov.sp.fazenda.nfce.homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -606,7 +607,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     br.gov.mt.sefaz.nfce.inutiliza.NfeInutilizacao2 ws = new br.gov.mt.sefaz.nfce.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -619,7 +620,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MTTeste)
                 {
                     br.gov.mt.sefaz.nfce.homologacao.inutiliza.NfeInutilizacao2 ws = new br.gov.mt.sefaz.nfce.homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -632,7 +633,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     br.gov.rs.sefazrs.nfce.inutiliza.NfeInutilizacao2 ws = new br.gov.rs.sefazrs.nfce.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -645,7 +646,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     br.gov.rs.sefazrs.nfce_homologacao.inutiliza.NfeInutilizacao2 ws = new br.gov.rs.sefazrs.nfce_homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -658,7 +659,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     br.gov.rs.svrs.nfce.inutiliza.NfeInutilizacao2 ws = new br.gov.rs.svrs.nfce.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -671,7 +672,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     br.gov.rs.svrs.nfce_homologacao.inutiliza.NfeInutilizacao2 ws = new br.gov.rs.svrs.nfce_homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -684,7 +685,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     br.gov.am.sefaz.nfce.inutiliza.NfeInutilizacao2 ws = new br.gov.am.sefaz.nfce.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -703,7 +704,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     br.gov.pr.fazenda.nfce.inutiliza.NfeInutilizacao3 ws = new br.gov.pr.fazenda.nfce.inutiliza.NfeInutilizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -718,7 +719,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     br.gov.pr.fazenda.nfce.homologacao.inutiliza.NfeInutilizacao3 ws = new br.gov.pr.fazenda.nfce.homologacao.inutiliza.NfeInutilizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.inutiliza.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -751,7 +752,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.sp.fazenda.nfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -764,7 +765,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfce.homologacao.retautorizacao.NfeRetAutorizacao ws = new br.gov.sp.fazenda.nfce.homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -777,7 +778,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     br.gov.mt.sefaz.nfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.mt.sefaz.nfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -790,7 +791,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MTTeste)
                 {
                     br.gov.mt.sefaz.nfce.homologacao.retautorizacao.NfeRetAutorizacao ws = new br.gov.mt.sefaz.nfce.homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -803,7 +804,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     br.gov.rs.sefazrs.nfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.rs.sefazrs.nfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -816,7 +817,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     br.gov.rs.sefazrs.nfce_homologacao.retautorizacao.NfeRetAutorizacao ws = new br.gov.rs.sefazrs.nfce_homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -829,7 +830,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     br.gov.rs.svrs.nfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.rs.svrs.nfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -842,7 +843,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     br.gov.rs.svrs.nfce_homologacao.retautorizacao.NfeRetAutorizacao ws = new br.gov.rs.svrs.nfce_homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -855,7 +856,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     br.gov.am.sefaz.nfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.am.sefaz.nfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -868,7 +869,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AMTeste)
                 {
                     br.gov.am.sefaz.homnfce.retautorizacao.NfeRetAutorizacao ws = new br.gov.am.sefaz.homnfce.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.homnfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -881,7 +882,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     br.gov.pr.fazenda.nfce.retautorizacao.NfeRetAutorizacao3 ws = new br.gov.pr.fazenda.nfce.retautorizacao.NfeRetAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -895,7 +896,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     br.gov.pr.fazenda.nfce.homologacao.retautorizacao.NfeRetAutorizacao3 ws = new br.gov.pr.fazenda.nfce.homologacao.retautorizacao.NfeRetAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.retautorizacao.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -928,7 +929,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     br.gov.sp.fazenda.nfce.evento.RecepcaoEvento ws = new br.gov.sp.fazenda.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -941,7 +942,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     br.gov.sp.fazenda.nfce.homologacao.evento.RecepcaoEvento ws = new br.gov.sp.fazenda.nfce.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.sp.fazenda.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -954,7 +955,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     br.gov.mt.sefaz.nfce.evento.RecepcaoEvento ws = new br.gov.mt.sefaz.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -967,7 +968,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MTTeste)
                 {
                     br.gov.mt.sefaz.nfce.homologacao.evento.RecepcaoEvento ws = new br.gov.mt.sefaz.nfce.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.mt.sefaz.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -980,7 +981,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     br.gov.rs.sefazrs.nfce.evento.RecepcaoEvento ws = new br.gov.rs.sefazrs.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -993,7 +994,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     br.gov.rs.sefazrs.nfce_homologacao.evento.RecepcaoEvento ws = new br.gov.rs.sefazrs.nfce_homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.sefazrs.nfce_homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -1006,7 +1007,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     br.gov.rs.svrs.nfce.evento.RecepcaoEvento ws = new br.gov.rs.svrs.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -1019,7 +1020,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     br.gov.rs.svrs.nfce_homologacao.evento.RecepcaoEvento ws = new br.gov.rs.svrs.nfce_homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.rs.svrs.nfce_homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -1032,7 +1033,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     br.gov.am.sefaz.nfce.evento.RecepcaoEvento ws = new br.gov.am.sefaz.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.am.sefaz.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -1050,7 +1051,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     br.gov.pr.fazenda.nfce.evento.RecepcaoEvento ws = new br.gov.pr.fazenda.nfce.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;
@@ -1063,7 +1064,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     br.gov.pr.fazenda.nfce.homologacao.evento.RecepcaoEvento ws = new br.gov.pr.fazenda.nfce.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
                     ws.ClientCertificates.Add(oCertificado);
                     ws.nfeCabecMsgValue = new br.gov.pr.fazenda.nfce.homologacao.evento.nfeCabecMsg();
                     ws.nfeCabecMsgValue.cUF = iEstado;

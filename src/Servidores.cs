@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading;
 using System.Xml;
 using System.IO;
 using System.Xml.Serialization;
@@ -286,10 +287,10 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.autorizacao.NfeAutorizacao();
-                    // A timeout of -1 means no time limit. The call blocks the calling thread
+                    // With no time limit, the call blocks the calling thread
                     // until the server replies or the connection drops, and a Windows Forms window
                     // stops repainting meanwhile if this runs on its UI thread.
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     // The proxy presents the certificate stored by Certifica for client
                     // authentication, so Certifica must run before any service call.
@@ -316,7 +317,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -332,7 +333,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.BA)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -349,7 +350,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVCAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -367,7 +368,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -383,7 +384,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.GO)
                 {
                     Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -399,7 +400,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MG)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -415,7 +416,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -431,7 +432,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -447,7 +448,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -465,7 +466,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -481,7 +482,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -497,7 +498,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -513,7 +514,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -529,7 +530,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -545,7 +546,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.CE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -561,7 +562,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -580,7 +581,7 @@ namespace Nota_Fiscal_Eletronica
                     // names differ between states, so each block must name its own and cannot be
                     // copied unchanged from a neighbour.
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.autorizacao.NfeAutorizacao3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.autorizacao.NfeAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -596,7 +597,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.homologacao.autorizacao.NfeAutorizacao3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.homologacao.autorizacao.NfeAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -614,7 +615,7 @@ namespace Nota_Fiscal_Eletronica
                     // The Pernambuco test proxies for authorization and batch results sit under
                     // nfehomolog. Those for status, voiding and events sit under nfe.homologa.
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfehomolog.autorizacao.NfeAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfehomolog.autorizacao.NfeAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -662,7 +663,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -678,7 +679,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -694,7 +695,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.BA)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.status.NfeStatusServico ws = new Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.status.NfeStatusServico();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -712,7 +713,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVCAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -728,7 +729,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -744,7 +745,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.GO)
                 {
                     Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -760,7 +761,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MG)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -776,7 +777,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -792,7 +793,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -808,7 +809,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -824,7 +825,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -840,7 +841,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -856,7 +857,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -872,7 +873,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -888,7 +889,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -904,7 +905,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.CE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -920,7 +921,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -936,7 +937,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.status.NfeStatusServico3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.status.NfeStatusServico3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -956,7 +957,7 @@ namespace Nota_Fiscal_Eletronica
                     // The Paraná test status proxy lives under nfe2.homologacao, while the Paraná
                     // test authorization and batch result proxies live under nfe.homologacao.
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -974,7 +975,7 @@ namespace Nota_Fiscal_Eletronica
                     // Pernambuco test status uses the nfe.homologa namespace, not the nfehomolog
                     // one used by its test authorization.
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.status.NfeStatusServico2 ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.status.NfeStatusServico2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1017,7 +1018,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.consulta.NfeConsulta2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.consulta.NfeConsulta2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1035,7 +1036,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.consulta.NfeConsulta2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.consulta.NfeConsulta2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1079,7 +1080,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1095,7 +1096,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1111,7 +1112,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.BA)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.inutiliza.NfeInutilizacao ws = new Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.inutiliza.NfeInutilizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1130,7 +1131,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1146,7 +1147,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.GO)
                 {
                     Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1162,7 +1163,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MG)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1178,7 +1179,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1194,7 +1195,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1210,7 +1211,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1226,7 +1227,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1242,7 +1243,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1258,7 +1259,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1274,7 +1275,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1290,7 +1291,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.CE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1306,7 +1307,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1322,7 +1323,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.inutiliza.NfeInutilizacao3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.inutiliza.NfeInutilizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1338,7 +1339,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1354,7 +1355,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PETeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.inutiliza.NfeInutilizacao2 ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.inutiliza.NfeInutilizacao2();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1398,7 +1399,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1416,7 +1417,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1432,7 +1433,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.BA)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ba.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1448,7 +1449,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVCAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1464,7 +1465,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1480,7 +1481,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.GO)
                 {
                     Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1496,7 +1497,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MG)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1512,7 +1513,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1528,7 +1529,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1544,7 +1545,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe_homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1560,7 +1561,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1576,7 +1577,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1592,7 +1593,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1608,7 +1609,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1624,7 +1625,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1640,7 +1641,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.CE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1656,7 +1657,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1672,7 +1673,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.retautorizacao.NfeRetAutorizacao3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.retautorizacao.NfeRetAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1690,7 +1691,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.homologacao.retautorizacao.NfeRetAutorizacao3 ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.homologacao.retautorizacao.NfeRetAutorizacao3();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1706,7 +1707,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PETeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfehomolog.retautorizacao.NfeRetAutorizacao ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfehomolog.retautorizacao.NfeRetAutorizacao();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1749,7 +1750,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SP)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1766,7 +1767,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SPTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.sp.fazenda.nfe.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1782,7 +1783,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVCAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.svc.an.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1798,7 +1799,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVAN)
                 {
                     Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.fazenda.sefazvirtual.www.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1814,7 +1815,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.GO)
                 {
                     Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.go.sefaz.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1830,7 +1831,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MG)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.mg.fazenda.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1846,7 +1847,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MT)
                 {
                     Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.mt.sefaz.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1862,7 +1863,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.RS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.rs.sefazrs.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1878,7 +1879,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1894,7 +1895,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.SVRSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.rs.svrs.nfe_homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1910,7 +1911,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MS)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.ms.fazenda.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1926,7 +1927,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.MSTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.ms.nfe.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1942,7 +1943,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.AM)
                 {
                     Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.am.sefaz.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1958,7 +1959,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.CE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.ce.sefaz.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1974,7 +1975,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PE)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -1990,7 +1991,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PR)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -2006,7 +2007,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PRTeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.pr.fazenda.nfe2.homologacao.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
@@ -2022,7 +2023,7 @@ namespace Nota_Fiscal_Eletronica
                 if (Servidor == ServUF.PETeste)
                 {
                     Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.evento.RecepcaoEvento ws = new Nota_Fiscal_Eletronica.br.gov.pe.sefaz.nfe.homologa.evento.RecepcaoEvento();
-                    ws.Timeout = -1;
+                    ws.Timeout = Timeout.Infinite;
 
                     ws.ClientCertificates.Add(oCertificado);
 
