@@ -983,11 +983,11 @@ namespace Nota_Fiscal_Eletronica
 
                 listNota.DataSource = pDataSet.Tables[0];
 
-                foreach (DataGridViewRow entrega in listNota.Rows)
+                foreach (DataGridViewRow Linha in listNota.Rows)
                 {
                     // ------------------------------------------------
                     StatusNFe pStatus = StatusNFe.NEnviada;
-                    pStatus = VerificaTipo(entrega.Index);
+                    pStatus = VerificaTipo(Linha.Index);
                     Color pCor = Color.White;
                     switch (pStatus)
                     {
@@ -1015,9 +1015,9 @@ namespace Nota_Fiscal_Eletronica
 
                     for (Nlinhas = 0; Nlinhas < 16; Nlinhas++)
                     {
-                        listNota[Nlinhas, entrega.Index].Style.BackColor = pCor;
+                        listNota[Nlinhas, Linha.Index].Style.BackColor = pCor;
                     }
-                    listNota.Rows[entrega.Index].Selected = false;
+                    listNota.Rows[Linha.Index].Selected = false;
                 }
 
 
@@ -2609,13 +2609,13 @@ namespace Nota_Fiscal_Eletronica
                     Mensagem.Publicar("Não foi possivel encontrar o arquivo da NFe.");
                 }
             }
-            catch (System.Net.Mail.SmtpException eg)
+            catch (System.Net.Mail.SmtpException ex)
             {
-                Mensagem.Publicar(eg.Message + "\r\n \r\n Tente enviar este e-mail novamente!");
+                Mensagem.Publicar(ex.Message + "\r\n \r\n Tente enviar este e-mail novamente!");
             }
-            catch (Exception h)
+            catch (Exception ex)
             {
-                Mensagem.Publicar(h.Message + "\r\n \r\n Tente enviar este e-mail novamente!");
+                Mensagem.Publicar(ex.Message + "\r\n \r\n Tente enviar este e-mail novamente!");
             }
         }
 
