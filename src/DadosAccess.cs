@@ -105,7 +105,6 @@ namespace Nota_Fiscal_Eletronica
                     // Writing commands never report the affected row count; any non-OLE DB
                     // exception reaches the caller.
                     Comando.ExecuteNonQuery();
-                    Conexao.Close();
                 }
                 return "OK";
             }
@@ -135,7 +134,6 @@ namespace Nota_Fiscal_Eletronica
                 if (Conexao.State == ConnectionState.Open)
                 {
                     object scalar = Comando.ExecuteScalar();
-                    Conexao.Close();
                     if (scalar != null)
                     {
                         // An empty result or a database null leaves the result at 0, as does text
@@ -171,7 +169,6 @@ namespace Nota_Fiscal_Eletronica
                 if (Conexao.State == ConnectionState.Open)
                 {
                     object scalar = Comando.ExecuteScalar();
-                    Conexao.Close();
                     if (scalar != null)
                     {
                         // A database null converts to an empty string, so "" means both no row and
@@ -213,7 +210,6 @@ namespace Nota_Fiscal_Eletronica
                 if (Conexao.State == ConnectionState.Open)
                 {
                     object scalar = Comando.ExecuteScalar();
-                    Conexao.Close();
                     if (scalar != null)
                     {
                         // Parsing uses the current culture, so the decimal separator follows the
