@@ -3397,23 +3397,8 @@ namespace Nota_Fiscal_Eletronica
 
             encoder.QRCodeEncodeMode = ThoughtWorks.QRCode.Codec.QRCodeEncoder.ENCODE_MODE.BYTE;
 
-            try
-            {
-                int scale = 2;
-                encoder.QRCodeScale = scale;
-            }
-            catch (Exception)
-            {
-            }
-            try
-            {
-                int version = 15;
-                encoder.QRCodeVersion = version;
-            }
-            catch (Exception)
-            {
-                MessageBox.Show("Invalid version !");
-            }
+            encoder.QRCodeScale = 2;
+            encoder.QRCodeVersion = 15;
 
             string errorCorrect = "M";
 
